@@ -1,0 +1,70 @@
+/// <summary>
+/// The underlying values are the positions from 0. Reordering or inserting changes any value stored
+/// or indexed by number.
+/// </summary>
+public enum MusicEnum {
+	Title,
+	ChosenDestiny,
+	CyrilsCouncil,
+	AmmonsAdvice,
+	RadnorsScheme,
+	EvasiveAction,
+	TheLegoTune,
+	Trenching,
+	SpiceTrip,
+	Turbulence,
+	CommandPost,
+	Conquest,
+	Slitherin,
+	HarkonnenRules,
+	Finale,
+	Starport,
+	AtrediesDirge,
+	OrdosDirge,
+	HarkonnenDirge,
+	Credits
+}
+/// <summary>
+/// The same ordering rule applies here: appending is the only change that keeps existing numbers.
+/// </summary>
+public enum SoundsEnum {
+	InvalidSelect,
+	MenuSelect,
+	PositiveSelect,
+	Target,
+	Acknowledged,
+	BaseUnderAttack,
+	Building,
+	Cannon,
+	CannonFX,
+	ConstructionComplite,
+	CountDown,
+	CreditDown,
+	CreditUp,
+	DeathHeandApproching,
+	DudExplosion,
+	EnemyUnitApproching,
+	Explosion1,
+	Explosion2,
+	Explosion3,
+	ExplosionMulti,
+	GasHit,
+	HeavyDrop,
+	Machinegun,
+	MachinegunFX,
+	Missile,
+	MovingOut,
+	Placement,
+	PlanetShimmer,
+	Reporting,
+	Rifle,
+	RifleFX,
+	RocketLauncher,
+	Scream,
+	SonicBlast,
+	Squish,
+	StaticRadar,
+	WormEats,
+	WormEatsFX,
+	YesSir
+}
