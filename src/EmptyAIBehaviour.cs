@@ -44,7 +44,7 @@ public class EmptyAIBehaviour : AIBehaviorAbstract
 
             if (IsStopAndFire(aggressor))
             {
-                if (actionObject.GetMoveable().GetMoverState() == MoverState.Default)
+                if (actionObject.GetMoveable().GetMoverState() == UnitState.Idle)
                 {
                     actionObject.GetMoveable().Rotate(aggressor.GetPositionVector2(), true);
                 }
@@ -76,7 +76,7 @@ public class EmptyAIBehaviour : AIBehaviorAbstract
                 {
                     actionObject.GetFireable().SetAggressor(target);
 
-                    if (actionObject.GetMoveable().GetMoverState() == MoverState.Default)
+                    if (actionObject.GetMoveable().GetMoverState() == UnitState.Idle)
                     {
                         actionObject.GetMoveable().Rotate(target.GetPositionVector2(), true);
                     }

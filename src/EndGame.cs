@@ -61,7 +61,7 @@ public class EndGame : MonoBehaviour
 		Time.timeScale = 1;
 		
 		//do speaches
-		Mentat.SpeachType speach = isVictory ? Mentat.SpeachType.EndGameVictory : Mentat.SpeachType.EndGameDefeat;
+		Mentat.SpeachType speach = isVictory ? Mentat.SpeachType.Completed : Mentat.SpeachType.Failed;
 		go_mentat.SetActive(true);
 		go_mentat.GetComponent<Mentat>().DoSpeach(speach);
 	}

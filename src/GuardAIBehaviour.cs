@@ -39,7 +39,7 @@ public class GuardAIBehaviour : AIBehaviorAbstract
         {
             actionObject.GetFireable().SetAggressor(target);
 
-            if (actionObject.GetMoveable().GetMoverState() == MoverState.Default)
+            if (actionObject.GetMoveable().GetMoverState() == UnitState.Idle)
             {
                 actionObject.GetMoveable().Rotate(target.GetPositionVector2(), true);
             }

@@ -62,7 +62,7 @@ public class GuardAreaAIBehaviour : AIBehaviorAbstract
             {
                 actionObject.GetFireable().SetAggressor(target);
 
-                if (actionObject.GetMoveable().GetMoverState() == MoverState.Default)
+                if (actionObject.GetMoveable().GetMoverState() == UnitState.Idle)
                 {
                     actionObject.GetMoveable().Rotate(aggressor.GetPositionVector2(), true);
                 }

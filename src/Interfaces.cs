@@ -88,6 +88,12 @@ public interface ICredits {
 	void SetCredits(int percent);
 }
 
+/// <summary>
+/// Marks a unit; only GetUnit() != null is ever tested.
+/// </summary>
+public interface IUnit {
+}
+
 public interface IEnemy {
 	string GetTag();
 	Point GetSourcePoint();

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using World;
+using static World;
 
 /// <summary>
 /// Maps raw map tile bytes to ground kinds, and ground kinds to passability for general units,

@@ -2,12 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public interface ICredits
-{
-	int GetCredits();
-	void SetCredits(int value);
-}
-
 /// <summary>
 /// The local player. Its name is also the tag substring that marks its own objects, and it tracks
 /// credits, power and building count.

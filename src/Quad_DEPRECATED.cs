@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using World;
+using static World;
 
 public class Quad_DEPRECATED : MonoBehaviour, IActionObject, IMoveable, IUnit {
 	public Transform tr_trans;

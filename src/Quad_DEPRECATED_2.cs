@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using World;
+using static World;
 
 public class Quad_DEPRECATED_2 : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit {
 	public Transform tr_trans;

@@ -97,7 +97,7 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
         // IsEnabledAICoroutine, never both.
         if (AIBehaviorAbstract.IsEnabledAICoroutine)StartCoroutine("UpdateAIEn");
 
-        if (fraction == World.FractionsEnum.Unknown)Debug.LogWarning("[RTurret] Unknown fraction: " + fraction);
+        if (fraction == World.FractionsEnum.None)Debug.LogWarning("[RTurret] Unknown fraction: " + fraction);
     }
 
     public int GetID()

@@ -14,8 +14,8 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 	public float speed = 2.0f;
 	public float rotationSpeed = 100.0f;
 	public int fieldOfViwe = 1;
-	[HideInInspector] public World.FractionsEnum fraction = World.FractionsEnum.Empty;		
-	public World.Directions2DEnum direction = World.Directions2DEnum.Bottom;
+	[HideInInspector] public World.FractionsEnum fraction = World.FractionsEnum.None;		
+	public World.Directions2DEnum direction = World.Directions2DEnum.Down;
 	public int fireDistation = 1;
 	public int fractionIndex = 1;
 	public List<string> friends = new List<string>();	
@@ -29,7 +29,7 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 	public List<Point> path = new List<Point>();
 	[HideInInspector]
 	public UnitState state = UnitState.Idle;
-	public AIBehaviorMode aiBehaviorMode = AIBehaviorMode.Defensive;
+	public AIBehaviorMode aiBehaviorMode = AIBehaviorMode.Empty;
 	public IActionObject target;
 	public IActionObject aggressor;
 	public int aggressorCount;

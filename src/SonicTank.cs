@@ -19,8 +19,8 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	public int fieldOfViweDiagonal = 3;
 	public int fireDistation = 7;
 	public int fractionIndex = 1;
-	[HideInInspector] public World.FractionsEnum fraction = World.FractionsEnum.Empty;
-	public World.Directions2DEnum direction = World.Directions2DEnum.Bottom;
+	[HideInInspector] public World.FractionsEnum fraction = World.FractionsEnum.None;
+	public World.Directions2DEnum direction = World.Directions2DEnum.Down;
 	public List<string> friends = new List<string>();	
 	public Transform tr_trans;			
 	public tk2dSprite sprite;	
@@ -30,7 +30,7 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	public List<Point> path = new List<Point>();
 	[HideInInspector]
 	public UnitState state = UnitState.Idle;
-	public AIBehaviorMode aiBehaviorMode = AIBehaviorMode.Defensive;
+	public AIBehaviorMode aiBehaviorMode = AIBehaviorMode.Empty;
 	public IActionObject target;
 	public IActionObject aggressor;
 	public int aggressorCount;

@@ -22,7 +22,9 @@ public enum MusicEnum {
 	AtrediesDirge,
 	OrdosDirge,
 	HarkonnenDirge,
-	Credits
+	Credits,
+	VictoryByTheHouseAtreides,
+	DefeatAndFinalCalamityFadesToBlackness
 }
 /// <summary>
 /// The same ordering rule applies here: appending is the only change that keeps existing numbers.
@@ -66,5 +68,6 @@ public enum SoundsEnum {
 	StaticRadar,
 	WormEats,
 	WormEatsFX,
-	YesSir
+	YesSir,
+	Command_center_ready
 }

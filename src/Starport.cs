@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Factory building with a 3x3 footprint that sells the units in availbleItems and places each
 /// finished unit on a random free cell next to it.
 /// </summary>
-public class Starport : MonoBehaviour, IBuilding {
+public class Starport : MonoBehaviour, IActionObject, IBuilding {
 
 	public Transform tr_trans;
 	public Transform tr_freeSpace;

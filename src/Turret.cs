@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// A 1x1 building that guards its area through a Guard AI behavior. The IMoveable interface only
 /// rotates the gun, through MoverForTurret.
 /// </summary>
-public class Turret : MonoBehaviour, IBuilding , IFireable, IMoveable
+public class Turret : MonoBehaviour, IActionObject, IBuilding , IFireable, IMoveable
 {
     public Transform tr_trans;
     public Transform tr_freeSpace;
@@ -31,7 +31,7 @@ public class Turret : MonoBehaviour, IBuilding , IFireable, IMoveable
     public bool hasAggressor = false;
 	public UnitState state = UnitState.Idle;
 
-    private World.Dimensions size = World.Dimensions._1x1;
+    private World.Dimensions size = World.Dimensions._1x1_;
     /// <summary>
     /// MinValue marks that there is no previous Go target, so the first Go call is never skipped as
     /// a repeat.

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Factory building with a 3x2 footprint that sells units and "Upgrade &lt;unit&gt;" items, and
 /// shows a sphere animation in its fraction's color.
 /// </summary>
-public class Vehicle : MonoBehaviour, IBuilding
+public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 {
 
 	public Transform tr_trans;

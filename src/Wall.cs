@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// A passive 1x1 wall segment. It cannot build anything and its destruction plays no explosion.
 /// </summary>
-public class Wall : MonoBehaviour, IBuilding
+public class Wall : MonoBehaviour, IActionObject, IBuilding
 {
 
 	public Transform tr_trans;
@@ -18,7 +18,7 @@ public class Wall : MonoBehaviour, IBuilding
 	public CreditsChanger creditsChanger;
 
 	private int ID;
-	private World.Dimensions size = World.Dimensions._1x1;
+	private World.Dimensions size = World.Dimensions._1x1_;
 	private BaseBuildings baseBuilding = new BaseBuildings();
 	private bool islevelWasLoaded;
 

@@ -5,7 +5,7 @@ using System.Collections;
 /// A passive 2x2 power building. It cannot build anything, and its energy value is only a public
 /// field here.
 /// </summary>
-public class Windtrap : MonoBehaviour, IBuilding
+public class Windtrap : MonoBehaviour, IActionObject, IBuilding
 {
     public Transform tr_trans;
     public Transform tr_freeSpace;

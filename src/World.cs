@@ -806,7 +806,7 @@ public class World : MonoBehaviour
 
             if (IsTagContainsPlayerName(actionObject.GetTag()))
             {
-                SoundsEnum sound = actionObject.GetBuilding() != null ? SoundsEnum.Command_center_ready : SoundsEnum.Yes;
+                SoundsEnum sound = actionObject.GetBuilding() != null ? SoundsEnum.Command_center_ready : SoundsEnum.YesSir;
                 SoundController.instance.PlaySound(sound);
             }
             else

@@ -1,0 +1,10 @@
+// The scenes the host can build, by their exact names. Their order is the build index.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public static void RegisterAll()
+    {
+        Engine.RegisterScene("Main Menu", MainMenuScene);
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests
+{
+    [Fact]
+    public void MenuShowsArrowMovesStartAsksForHouseAndEscapeQuits()
+    {
+        using Play play = new Play("Main Menu");
+        string screen = play.Do();
+        foreach (string button in new[] { "Start game", "Options", "Support", "Credits" }) Assert.Contains(button + " (", screen);
+        Assert.Contains("Arrow (-3, -0.5)", play.Do("key DownArrow"));
+        Assert.Contains("Arrow (-3, -1)", play.Do("key DownArrow", "key S"));
+        Assert.Contains("Arrow (-3, 0)", play.Do("key UpArrow", "key UpArrow", "key W"));
+        play.Do("key Return");
+        Assert.Contains(play.Log, l => l.Contains("Select Your House") || Engine.ActiveScene == "Select Your House");
+        play.Host.Start("Main Menu");
+        play.Do("key Escape");
+        Assert.True(play.Host.Ended);
+    }
+}

@@ -1,0 +1,49 @@
+// Runs the game in-process through the host's scenes and input, as the console does.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play : IDisposable
+{
+    public readonly StringWriter Screen = new StringWriter();
+    public readonly GameHost Host;
+    public readonly List<string> Log = new List<string>();
+    private readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".json");
+
+    public Play(string scene, params (string key, string value)[] saved)
+    {
+        PlayerPrefs.FilePath = prefs;
+        foreach (var (key, value) in saved) PlayerPrefs.SetString(key, value);
+        Debug.Logged += OnLogged;
+        Host = new GameHost(Screen);
+        Host.Start(scene);
+    }
+
+    private void OnLogged(string type, string text) { Log.Add(type + ": " + text); }
+
+    /// <summary>Runs the commands, then returns what a following show prints.</summary>
+    public string Do(params string[] commands)
+    {
+        foreach (string c in commands) Host.Run(c);
+        Screen.GetStringBuilder().Clear();
+        Host.Show("");
+        return Screen.ToString();
+    }
+
+    public static T Find<T>(string objectName = null) where T : Component
+    {
+        return Engine.Objects.Where(o => objectName == null || o.name == objectName)
+            .Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+    }
+
+    public void Dispose()
+    {
+        Debug.Logged -= OnLogged;
+        if (File.Exists(prefs)) File.Delete(prefs);
+    }
+}
