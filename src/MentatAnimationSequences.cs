@@ -382,9 +382,9 @@ public static class MentatAnimationSeqences
             Debug.LogError("[MentatAnimationSeqences] Animation not created");
         }
 
-        // Post-increment leaves frame pointing at the frame after the one returned, so
-        // GoToNextFrase reads the textID of the upcoming frame, not the one on screen. Returns
-        // null once every frame has been handed out, which ends the playback loop in Mentat.
+        // Post-increment leaves frame pointing at the frame after the one returned, so the frame
+        // on screen is frame - 1. Returns null once every frame has been handed out, which ends
+        // the playback loop in Mentat.
         return frame >= mixedSpeach.Count ? null : mixedSpeach[frame++];
     }
 
@@ -398,9 +398,9 @@ public static class MentatAnimationSeqences
             return;
         }
 
-        // Clamp first so the index below stays in range even after GetNextFrame has run past the
-        // end (frame == Count).
-        frame = Mathf.Clamp(frame, 0, mixedSpeach.Count - 1);
+        // The frame on screen is frame - 1 (GetNextFrame has already advanced); the clamp keeps
+        // the index in range before the first frame and after the last.
+        frame = Mathf.Clamp(frame - 1, 0, mixedSpeach.Count - 1);
 
         Debug.Log("frame: " + frame + " mixedSpeach.count: " + mixedSpeach.Count);
 
