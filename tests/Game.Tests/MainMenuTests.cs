@@ -13,7 +13,7 @@ public class MainMenuTests
         Assert.Contains("Arrow (-3, -1)", play.Do("key DownArrow", "key S"));
         Assert.Contains("Arrow (-3, 0)", play.Do("key UpArrow", "key UpArrow", "key W"));
         play.Do("key Return");
-        Assert.Contains(play.Log, l => l.Contains("Select Your House") || Engine.ActiveScene == "Select Your House");
+        Assert.Equal("Select Your House", Engine.ActiveScene);
         play.Host.Start("Main Menu");
         play.Do("key Escape");
         Assert.True(play.Host.Ended);
