@@ -185,10 +185,19 @@ public class tk2dButton : MonoBehaviour
     public string buttonUpSprite = "button_up";
     public string buttonPressedSprite = "button_up";
 
-    /// <summary>What the player's finger does: down, up, then the message.</summary>
+    private bool pressed;
+
+    /// <summary>What the player's finger does: the button takes it in its next Update (after the
+    /// scene's Starts, as Unity's input), shows up and sends the message.</summary>
     public void Press()
     {
-        if (!gameObject.activeInHierarchy) return;
+        if (gameObject.activeInHierarchy) pressed = true;
+    }
+
+    private void Update()
+    {
+        if (!pressed) return;
+        pressed = false;
         tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
         if (sprite != null) sprite.SetSprite(buttonUpSprite);
         if (targetObject != null && messageName.Length > 0) targetObject.SendMessage(messageName);

@@ -147,7 +147,7 @@ public class MenuTests
         Engine.Reset();
         Engine.LoadNow("Main Menu");
         Play.Find<IAPStore>().enabled = false;
-        string screen = play.Do("wait 0.1", "press Support", "wait 36", "press Donate 1");
+        string screen = play.Do("press Support", "wait 36", "press Donate 1");
         Assert.Contains("Store is not available. Try to restart game and check internet", Line(screen, "Donations Message"));
     }
 
