@@ -146,7 +146,7 @@ public class MenuTests
         using Play play = new Play("Main Menu");
         Engine.Reset();
         Engine.LoadNow("Main Menu");
-        Play.Find<IAPStore>().enabled = false;
+        Play.Find<IAPStore>().enabled = false; // its Start, which initialises the store, never runs
         string screen = play.Do("press Support", "wait 36", "press Donate 1");
         Assert.Contains("Store is not available. Try to restart game and check internet", Line(screen, "Donations Message"));
     }
