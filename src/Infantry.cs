@@ -53,6 +53,8 @@ public class Infantry : MonoBehaviour, IActionObject, IFireable, IMoveable, IUni
 	}
 
 	void Start() {
+		if (isTroopers)
+			fireDistation = 3;
 
 		aiBehavior = AIBehaviorAbstract.GetBehavior(aiBehaviorMode, this, fireDistation, fireDistation);
 
@@ -69,9 +71,6 @@ public class Infantry : MonoBehaviour, IActionObject, IFireable, IMoveable, IUni
 		World.world.SetObjectIDToMap(ID, -(int)tr_trans.position.y, (int)tr_trans.position.x, this);
 		baseAImono.SetMoveable(this);
 		mover.SetControlled(this);
-
-		if (isTroopers)
-			fireDistation = 3;
 
 		for (int i = 0; i < bullets.Length; i++) {
 			bullets[i].SetData(fraction, fractionIndex, damage, this, friends.ToArray());

@@ -104,6 +104,7 @@ public class Mover : MonoBehaviour {
         }
 
         path.Clear();
+        if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
         lastPosition = underControll.GetPosition();
         this.target = target; 
 
@@ -305,6 +306,7 @@ public class Mover : MonoBehaviour {
 
                     path.Clear();
                     rotationStarted = false;
+                    if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
 
                     if (target != null) {
                         Vector2 vectorToTarget = (new Vector2(target.GetPosition().column,  - target.GetPosition().row) - (Vector2)tr_trans.position).normalized;

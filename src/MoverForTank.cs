@@ -90,6 +90,7 @@ public class MoverForTank : MonoBehaviour
             }
         }
         path.Clear();
+        if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
         lastPosition = underControll.GetPosition();
         this.target = target;
         baseAImono.AStar(tr_trans.position, toPosition);
@@ -204,6 +205,7 @@ public class MoverForTank : MonoBehaviour
             {
                 path.Clear();
                 isChasisRotated = false;
+                if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
                 if (this.target != null)
                 {
                     Vector2 derivative = (new Vector2(target.GetPosition().column, -target.GetPosition().row) - (Vector2)tr_trans.position).normalized;

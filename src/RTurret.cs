@@ -263,9 +263,9 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
         // GetPosition.
         int dist = aiBehavior.DistationToTarget(GetPosition(), new Point((int)-pos.y, (int)pos.x));      
         state = UnitState.Fire;
-        bool isStopFire = false;
+        bool isStopFire = dist > cannonFireRange && dist > rocketFireRange;
 
-        while (true)
+        while (!isStopFire)
         {
             // A target within cannon range also gets rockets in the same pass. All cannons fire
             // together and then reload, while rockets go out one per second.

@@ -63,6 +63,8 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 	
 	private void Start () {
 		
+		if (isTrooper)
+			fireDistation = 3;
 		//Set ai behavior
 		aiBehavior = AIBehaviorAbstract.GetBehavior(aiBehaviorMode, this, fireDistation, fireDistation);
         soldierBase = new SoldierBase(this);
@@ -79,11 +81,6 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 		//set soldier to controllers	
 		baseAImono.SetMoveable(this);
 		mover.SetControlled(this);
-
-		// This is applied after aiBehavior was built with the inspector fireDistation. The
-		// behavior keeps the old range, and only IsStopAndFire sees 3.
-		if (isTrooper)
-			fireDistation = 3;
 				
 		//set bullet data
 		for (int i = 0; i < bullets.Length; i++) {

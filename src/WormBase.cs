@@ -107,9 +107,8 @@ public class WormBase :UnitAbstract {
             if(IsWormUnderUnit()) {
                 worm.Fire(new Vector2(worm.GetPosition().column, -worm.GetPosition().row));
 
-                // Only the nearest entry is removed. The other entries keep their old indexes,
-                // which can now point past the removed unit.
-                unitsForWorm.RemoveAt(distIndexes[0].index);
+                // Only the nearest entry is removed; the units list stays as it is, so the other
+                // entries' indexes still point at their own units.
                 distIndexes.RemoveAt(0);
 
             } else {
