@@ -731,22 +731,24 @@ public class Enemy : MonoBehaviour, IEnemy, ICredits
 
                 List<float> creatingTimes = new List<float>();
 
-                // Each pass gives the head of the queue to every idle building that can build it,
+                // Each pass gives every idle building the first queued unit it can build,
                 // then waits for the slowest item ordered plus 3 seconds. If nothing was ordered,
                 // Mathf.Max of an empty array is 0 and the wait is 3 seconds.
                 while(attackingUnits.Count > 0 && (vehicles.Count > 0 || barracks.Count > 0))
                 {
                     for (int i = 0; i < allBuildings.Count && attackingUnits.Count > 0; i++) 
                     {
-                        if (allBuildings[i].CanBuild (attackingUnits[0]) && !allBuildings[i].IsDoingTask()) 
-                        {
-							allBuildings[i].BuildItem(attackingUnits[0], null);
+                        int item = attackingUnits.FindIndex (allBuildings[i].CanBuild);
 
-							creatingTimes.Add (EnemyUnitOrderMaker.GetCreatingTimeForUnit (attackingUnits [0]));
+                        if (item >= 0 && !allBuildings[i].IsDoingTask()) 
+                        {
+							allBuildings[i].BuildItem(attackingUnits[item], null);
+
+							creatingTimes.Add (EnemyUnitOrderMaker.GetCreatingTimeForUnit (attackingUnits [item]));
 
 							if(attackingUnits.Count > 0)
 							{
-								attackingUnits.RemoveAt(0);
+								attackingUnits.RemoveAt(item);
 							}
                         }
                     }
@@ -755,6 +757,14 @@ public class Enemy : MonoBehaviour, IEnemy, ICredits
                     creatingTimes.Clear();
 
                     yield return new WaitForSeconds(waitTime);
+
+                    // Factories lost meanwhile leave the lists, and units no factory left can build
+                    // leave the queue, so the wave ends and the next one can come.
+                    vehicles = GetBuildingsByName ("Vehicle");
+                    barracks = GetBuildingsByName ("Barracks");
+                    allBuildings = new List<IBuilding>(barracks);
+                    allBuildings.AddRange (vehicles);
+                    attackingUnits.RemoveAll (unit => !allBuildings.Exists (building => building.CanBuild (unit)));
                 }
 
                 Debug.Log("EXIT");

@@ -56,15 +56,13 @@ public class GuardAreaAIBehaviour : AIBehaviorAbstract
             // the guarded area.
             int distation = DistationToTarget(startPos, target.GetPosition());
 
-            // Checks the incoming aggressor, not the chosen target; when the target came from
-            // ScanArea, aggressor may be null or gone.
-            if (IsStopAndFire(aggressor))
+            if (IsStopAndFire(target))
             {
                 actionObject.GetFireable().SetAggressor(target);
 
                 if (actionObject.GetMoveable().GetMoverState() == UnitState.Idle)
                 {
-                    actionObject.GetMoveable().Rotate(aggressor.GetPositionVector2(), true);
+                    actionObject.GetMoveable().Rotate(target.GetPositionVector2(), true);
                 }
             }
             else if (distation <= followDistation && distation > fireDistation)
