@@ -39,8 +39,8 @@ public class CreditsChanger : MonoBehaviour {
 		int health100 = ActionObjectInformation.GetHealth(TagParser.GetObjectName(building.GetTag()));
 		int curHealth = building.GetHealth();
 		// Integer division runs before the float conversion, so 150 missing health over 200 ticks
-		// gives 0 per tick; the full health is set at the end anyway.
-		float healthPerCredit = (health100 - curHealth) / tickCount;
+		// gives 0 per tick; the full health is set at the end anyway (also for a count of 0 ticks).
+		float healthPerCredit = tickCount > 0 ? (health100 - curHealth) / tickCount : 0;
 		while(true){
 			// Spending pauses for 5 s whenever credits are at zero, but refunds always go through.
 			if(creditsController.GetCredits() > 0 || increment > 0){

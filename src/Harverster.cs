@@ -69,8 +69,9 @@ public class Harverster : MonoBehaviour, IActionObject, IMoveable, IUnit
 		aiBehavior = AIBehaviorAbstract.GetBehavior(aiBehaviorMode, this, fireDistation, fireDistation);
 
 
-		// harversterBase is created only by SetRefinery, so SetRefinery must be called before
-		// Start.
+		// A harvester that no Refinery linked (made by a factory or Starport) gets its base here;
+		// FindHomeAndGo then picks the nearest refinery.
+		if (harversterBase == null) harversterBase = new HarversterBase (this, TagParser.GetFractionAndNumber (GetTag ()));
 		sprite.spriteId = harversterBase.SetSprite (sprite, fraction);
 
 		World.world.SetObject(ID, this);
@@ -377,8 +378,9 @@ public class Harverster : MonoBehaviour, IActionObject, IMoveable, IUnit
 			}
 			else if (refinery != null)
 			{
-				StopCoroutine("CheckStopedHarverster");
 				isInRefinery = refinery.TakeHarverster(this);
+				// A refused (busy) refinery leaves the check running, so the full harvester retries.
+				if (isInRefinery) StopCoroutine("CheckStopedHarverster");
 				refinery = null;
 			}
 		}
