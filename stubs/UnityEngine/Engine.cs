@@ -77,20 +77,46 @@ namespace UnityEngine
 
             MonoBehaviour[] snapshot = behaviours.ToArray();
             foreach (MonoBehaviour b in snapshot)
-                if (Runs(b) && !b.started)
+                if (!b.started && Runs(b))
                 {
                     b.started = true;
-                    object r = Invoke(b, "Start", null);
+                    object r = Call(b, HooksOf(b).start, null);
                     if (r is IEnumerator e) Start(b, e, null);
                 }
-            foreach (MonoBehaviour b in snapshot) if (Runs(b) && b.started) Invoke(b, "Update", null);
+            foreach (MonoBehaviour b in snapshot) CallStarted(b, HooksOf(b).update);
             StepRoutines(snapshot, false);
-            foreach (MonoBehaviour b in snapshot) if (Runs(b) && b.started) Invoke(b, "LateUpdate", null);
-            foreach (MonoBehaviour b in snapshot) if (Runs(b) && b.started) Invoke(b, "OnGUI", null);
+            foreach (MonoBehaviour b in snapshot) CallStarted(b, HooksOf(b).lateUpdate);
+            foreach (MonoBehaviour b in snapshot) CallStarted(b, HooksOf(b).onGUI);
             StepRoutines(snapshot, true);
             DestroyQueued();
             Input.Clear();
             if (pendingScene != null) LoadPending();
+        }
+
+        /// <summary>The per-frame messages a behaviour's class has, looked up once per class.</summary>
+        internal sealed class Hooks
+        {
+            public MethodInfo start, update, lateUpdate, onGUI;
+        }
+
+        private static readonly Dictionary<Type, Hooks> hooksByType = new Dictionary<Type, Hooks>();
+
+        private static Hooks HooksOf(MonoBehaviour b)
+        {
+            if (b.hooks != null) return b.hooks;
+            Type type = b.GetType();
+            if (!hooksByType.TryGetValue(type, out Hooks h))
+                hooksByType[type] = h = new Hooks
+                {
+                    start = FindMethod(type, "Start"), update = FindMethod(type, "Update"),
+                    lateUpdate = FindMethod(type, "LateUpdate"), onGUI = FindMethod(type, "OnGUI")
+                };
+            return b.hooks = h;
+        }
+
+        private static void CallStarted(MonoBehaviour b, MethodInfo m)
+        {
+            if (m != null && b.started && Runs(b)) Call(b, m, null);
         }
 
         private static bool Runs(MonoBehaviour b)
@@ -233,6 +259,12 @@ namespace UnityEngine
             MethodInfo m = FindMethod(b.GetType(), name);
             if (m == null) return null;
             if (m.GetParameters().Length != (args == null ? 0 : args.Length)) args = m.GetParameters().Length == 0 ? null : args;
+            return Call(b, m, args);
+        }
+
+        private static object Call(MonoBehaviour b, MethodInfo m, object[] args)
+        {
+            if (m == null) return null;
             try { return m.Invoke(b, args); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
         }

@@ -150,6 +150,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
+        internal Engine.Hooks hooks;
         internal readonly List<Routine> routines = new List<Routine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine, null); }
