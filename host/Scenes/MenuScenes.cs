@@ -4,7 +4,7 @@ using static SceneKit;
 
 public static partial class Scenes
 {
-    private static readonly string[] Houses = { "Atreides", "Ordos", "Harkonnen" };
+    private static readonly string[] SelectableHouses = { "Atreides", "Ordos", "Harkonnen" };
 
     private static void SelectYourHouseScene()
     {
@@ -21,13 +21,13 @@ public static partial class Scenes
         Sprite(cursor, "House cursor");
         cursor.AddComponent<HouseCursor>().tr_trans = cursor.transform;
 
-        for (int i = 0; i < Houses.Length; i++)
+        for (int i = 0; i < SelectableHouses.Length; i++)
         {
-            GameObject button = Button(Houses[i], -3 + 3 * i, 0, holder, null, "OnButtonClicked").gameObject;
+            GameObject button = Button(SelectableHouses[i], -3 + 3 * i, 0, holder, null, "OnButtonClicked").gameObject;
             button.GetComponent<tk2dButton>().targetObject = button;
             HouseButtonHandler handler = button.AddComponent<HouseButtonHandler>();
             handler.position = i;
-            handler.house = Houses[i];
+            handler.house = SelectableHouses[i];
         }
         Button("Back", 0, -5, holder, holder, "OnBackButton");
     }
