@@ -55,19 +55,16 @@ public class SelectionArea : MonoBehaviour {
 		leftUp.Set(Mathf.Round(leftUp.x), Mathf.Round(leftUp.y));
 		rightDown.Set(Mathf.Round(rightDown.x), Mathf.Round(rightDown.y));
 		
-		// The corners are ordered by x only; a box dragged upward leaves the y loop below with no
-		// rows.
-		Vector2 leftUpClamped = leftUp.x < rightDown.x ? leftUp : rightDown;
-		Vector2 rightDownClamped = rightDown.x > leftUp.x ? rightDown : leftUp;
+		Vector2 leftUpClamped = new Vector2(Mathf.Min(leftUp.x, rightDown.x), Mathf.Max(leftUp.y, rightDown.y));
+		Vector2 rightDownClamped = new Vector2(Mathf.Max(leftUp.x, rightDown.x), Mathf.Min(leftUp.y, rightDown.y));
 		
 		Vector3 positionCenter = new Vector3((leftUp.x - rightDown.x) / 2, (leftUp.y - rightDown.y) / 2, 0);
 		
 		leftUpClamped.x = Mathf.Clamp(leftUpClamped.x, 0, World.world.Width - 1);
-		// The y range runs from -(Height + 1) to 0, one row past the bottom of the grid.
-		leftUpClamped.y = Mathf.Clamp(leftUpClamped.y, -World.world.Height - 1, 0);
+		leftUpClamped.y = Mathf.Clamp(leftUpClamped.y, -(World.world.Height - 1), 0);
 		
 		rightDownClamped.x = Mathf.Clamp(rightDownClamped.x, 0, World.world.Width - 1);
-		rightDownClamped.y = Mathf.Clamp(rightDownClamped.y, -World.world.Height - 1, 0);
+		rightDownClamped.y = Mathf.Clamp(rightDownClamped.y, -(World.world.Height - 1), 0);
 		
 		// Debug
 		dbgBounds = new Rect(positionCenter, 

@@ -701,6 +701,9 @@ public class World : MonoBehaviour
 			DeselectMapItems ();
 		}
 
+        if (selectedUnits != null)
+            selectedUnits = Array.ConvertAll(selectedUnits, unit => unit == value ? null : unit);
+
         if (value.GetUnit() != null)
         {
             Point point = value.GetPosition();
