@@ -345,6 +345,8 @@ public class Mover : MonoBehaviour {
             //****   STOP   ****//
             if(tr_trans.position == nextPoint) {
 
+                tr_trans.position = nextPoint;
+
                 if (path.Count > 0) {
 
                     // Вызываем изменение координат

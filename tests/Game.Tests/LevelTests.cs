@@ -102,14 +102,15 @@ public class LevelTests
     }
 
     [Fact]
-    public void AnOrderToAHillCellEndsBesideIt()
+    public void AnOrderToAHillCellStopsExactlyOnTheCellBesideIt()
     {
         using Play play = new Play("Atreides Level 1");
         Quad quad = Play.Find<Quad>();
         play.Do("tap 3 -8", "tap 11 -8", "wait 20");
-        Vector3 at = quad.transform.position;
-        Assert.Equal(10, Mathf.RoundToInt(at.x));
-        Assert.InRange(Mathf.RoundToInt(-at.y), 7, 9);
+        Point cell = quad.GetPosition();
+        Assert.Equal(new Vector3(cell.column, -cell.row, quad.transform.position.z), quad.transform.position);
+        Assert.Equal(10, cell.column);
+        Assert.InRange(cell.row, 7, 9);
     }
 
     [Fact]
