@@ -44,6 +44,8 @@ public static partial class Scenes
     private static void LevelScene()
     {
         string scene = Engine.ActiveScene;
+        // Every way into a level leaves the pref naming it (the end speech reads it), so a level
+        // started by name does too.
         PlayerPrefs.SetString("Load Level", scene);
         BaseLevel level = LevelFactory.GetLevelInformation(scene, true);
 
