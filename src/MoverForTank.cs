@@ -243,6 +243,7 @@ public class MoverForTank : MonoBehaviour
             
 
             if (tr_trans.position == pTrans) {
+                tr_trans.position = pTrans;
                 if (path.Count > 0) {
                     Messenger.Broadcast<IActionObject, Point>("On Unit Moved IAction Object", underControll, lastPosition);
                     lastPosition = path[0];

@@ -187,25 +187,25 @@ namespace UnityEngine
         public Routine waitFor;
     }
 
+    /// <summary>
+    /// Keeps the world position and rotation, so a position set is read back exactly; moving or
+    /// turning a transform carries its children along.
+    /// </summary>
     public class Transform : Component
     {
         internal Transform parentRef;
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        internal Vector3 worldPosition;
+        internal Quaternion worldRotation = Quaternion.identity;
 
         public Transform parent
         {
             get { return parentRef; }
             set
             {
-                Vector3 p = position;
-                Quaternion r = rotation;
                 if (parentRef != null) parentRef.children.Remove(this);
                 parentRef = value;
                 if (value != null) value.children.Add(this);
-                position = p;
-                rotation = r;
             }
         }
 
@@ -214,14 +214,49 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentRef == null ? localPosition : parentRef.position + parentRef.rotation * localPosition; }
-            set { localPosition = parentRef == null ? value : Inverse(parentRef.rotation) * (value - parentRef.position); }
+            get { return worldPosition; }
+            set
+            {
+                Vector3 delta = value - worldPosition;
+                worldPosition = value;
+                foreach (Transform child in children) child.Shift(delta);
+            }
         }
 
         public Quaternion rotation
         {
-            get { return parentRef == null ? localRotation : parentRef.rotation * localRotation; }
-            set { localRotation = parentRef == null ? value : Inverse(parentRef.rotation) * value; }
+            get { return worldRotation; }
+            set
+            {
+                Quaternion turn = value * Inverse(worldRotation);
+                worldRotation = value;
+                foreach (Transform child in children) child.Turn(worldPosition, turn);
+            }
+        }
+
+        public Vector3 localPosition
+        {
+            get { return parentRef == null ? worldPosition : Inverse(parentRef.worldRotation) * (worldPosition - parentRef.worldPosition); }
+            set { position = parentRef == null ? value : parentRef.worldPosition + parentRef.worldRotation * value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return parentRef == null ? worldRotation : Inverse(parentRef.worldRotation) * worldRotation; }
+            set { rotation = parentRef == null ? value : parentRef.worldRotation * value; }
+        }
+
+        private void Shift(Vector3 delta)
+        {
+            worldPosition += delta;
+            foreach (Transform child in children) child.Shift(delta);
+        }
+
+        private void Turn(Vector3 pivot, Quaternion turn)
+        {
+            worldPosition = pivot + turn * (worldPosition - pivot);
+            worldRotation = turn * worldRotation;
+            foreach (Transform child in children) child.Turn(pivot, turn);
         }
 
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
@@ -230,7 +265,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 axis, float angle)
         {
-            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+            rotation = rotation * Quaternion.AngleAxis(angle, axis);
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -270,8 +305,8 @@ namespace UnityEngine
             go.activeFlag = source.activeFlag;
             map[source] = go;
             map[source.transform] = go.transform;
-            go.transform.localPosition = source.transform.localPosition;
-            go.transform.localRotation = source.transform.localRotation;
+            go.transform.worldPosition = source.transform.worldPosition;
+            go.transform.worldRotation = source.transform.worldRotation;
             if (parent != null) { go.transform.parentRef = parent; parent.children.Add(go.transform); }
             foreach (Component c in source.components)
             {
