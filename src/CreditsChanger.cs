@@ -71,11 +71,12 @@ public class CreditsChanger : MonoBehaviour {
 				yield return new WaitForSeconds(5f);
 			}
 
-			// Finishing resets every flag and the progress. Only the Center keeps savedCount, so
-			// cancelling its placement can still refund.
+			// Finishing resets every flag and the progress; a finished fix owes no refund. Only the
+			// Center keeps savedCount, so cancelling its placement can still refund.
 			if(count >= tickCount){
 				if(isFixing){
 					building.SetHealth(health100);
+					savedCount = 0;
 				}else{
 					if(IsMoneyBack){
 						savedCount = 0;

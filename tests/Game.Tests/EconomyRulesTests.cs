@@ -69,11 +69,17 @@ public class EconomyRulesTests
     }
 
     [Fact]
-    public void FixPaysFortyFivePercentOfTheMissingHealthAndAZeroCostFixStillEnds()
+    public void FixPaysFortyFivePercentOfTheMissingHealthAZeroCostFixStillEndsAndACenterFixIsNotPaidBack()
     {
         using Play play = new Play("Main Menu");
         Enemy owner = Owner(1000);
         Refinery refinery = Refinery(700);
+        GameObject go = Obj("Center");
+        Center center = go.AddComponent<Center>();
+        center.enabled = false;
+        center.fraction = World.FractionsEnum.Ordos;
+        center.health = 980;
+        center.creditsChanger = go.AddComponent<CreditsChanger>();
         play.Do("wait 0.1");
         refinery.Fix();
         play.Do("wait 10");
@@ -87,6 +93,14 @@ public class EconomyRulesTests
         Assert.Equal(900, refinery.health);
         Assert.False(refinery.IsDoingTask());
         Assert.DoesNotContain(play.Log, l => l.Contains("DivideByZero"));
+
+        // The Center keeps what a count saved, but a finished fix owes nothing at the next purchase.
+        int credits = owner.credits;
+        center.Fix();
+        play.Do("wait 2");
+        Assert.Equal((1000, credits - 9), (center.health, owner.credits));
+        center.BuildItem("Concrete2x2", null);
+        Assert.InRange(owner.credits, credits - 10, credits - 9);
     }
 
     [Fact]
