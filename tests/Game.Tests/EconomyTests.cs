@@ -61,6 +61,7 @@ public class EconomyTests
         play.Do("wait 1", "click 0 0", "wait 1", "dclick 2.5 -2.5", "wait 10");
         Player player = Player.instance;
         Assert.Equal(400, Own<Windtrap>().health);
+        Assert.Equal(Own<Windtrap>().GetID(), World.world.GetObjectIDOnMap(3, 3));
         Assert.Equal((675, 100, 100, 2), (player.credits, player.currentPower, player.totallPower, player.buildingCount));
         Assert.Equal(new[] { "Concrete2x2", "Windtrap", "Refinery" }, player.unlockedBuildings);
         Assert.Contains("Refinery (10, -4.5) text", play.Do("key Q"));
