@@ -347,6 +347,9 @@ public class Mover : MonoBehaviour {
             //****   STOP   ****//
             if(tr_trans.position == nextPoint) {
 
+                // == allows 1e-5, and cells are read by truncation: land on the cell exactly.
+                tr_trans.position = nextPoint;
+
                 if (path.Count > 0) {
 
                     // Вызываем изменение координат
