@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// End-of-mission screen showing the mission number and the password for the next level.
+/// End-of-mission screen showing the mission number and the password for the next level (after a
+/// defeat, for the same level, which the key then loads again).
 /// </summary>
 public class Score : MonoBehaviour {
 	
@@ -64,9 +65,9 @@ public class Score : MonoBehaviour {
 		tm_missionNumber.Commit();
 		
 		// PASSWORD
-		string nextLevel = Levels.GetNextLevel(activeLevelName);
-		// The last level has no next password and shows a closing message instead.
-		string password = nextLevel != "End Game No Level" ? Cheats.GetLevelPassword(nextLevel) : "\nTHE END.\nTHANKS FOR PLAYING!";
+		string nextLevel = EndGame.instance.isVictory ? Levels.GetNextLevel(activeLevelName) : activeLevelName;
+		// The last level has no next password and shows a closing message instead; the first has none.
+		string password = nextLevel == Levels.ATREIDES_LEVEL_1 ? string.Empty : nextLevel != "End Game No Level" ? Cheats.GetLevelPassword(nextLevel) : "\nTHE END.\nTHANKS FOR PLAYING!";
 		
 		tm_password.text = password;
 		tm_password.Commit();
@@ -98,7 +99,7 @@ public class Score : MonoBehaviour {
 			if (isText2Uped)
 			{
 				string currentLevelName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-				string nextLevel = Levels.GetNextLevel(currentLevelName);
+				string nextLevel = EndGame.instance.isVictory ? Levels.GetNextLevel(currentLevelName) : currentLevelName;
 				
 				if (nextLevel != "End Game No Level")
 				{
