@@ -439,7 +439,9 @@ public static partial class Scenes
         GameObject holder = Obj("End Game", x, y, hud);
         EndGame endGame = holder.AddComponent<EndGame>();
         endGame.go_mentat = Obj("Mentat", x, y, holder, false);
-        Mentat(endGame.go_mentat, cam, true);
+        Mentat mentat = Mentat(endGame.go_mentat, cam, true);
+        mentat.go_mentat.transform.position = new Vector3(x, y + 2, 0); // the face in the level camera's view, its text from the left edge
+        mentat.tm_text.transform.position = new Vector3(x - 7.5f, y - 3, 0);
         endGame.go_flyingCarryalls = Obj("Flying Carryalls", x - 10, y, holder, false);
         endGame.tr_flyingCarryalls = endGame.go_flyingCarryalls.transform;
         Sprite(Obj("Flying Carryall", x - 10, y + 1, endGame.go_flyingCarryalls), "Carryall blue");
