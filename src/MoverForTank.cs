@@ -243,6 +243,8 @@ public class MoverForTank : MonoBehaviour
             
 
             if (tr_trans.position == pTrans) {
+                // == allows 1e-5, and cells are read by truncation: land on the cell exactly.
+                tr_trans.position = pTrans;
                 if (path.Count > 0) {
                     Messenger.Broadcast<IActionObject, Point>("On Unit Moved IAction Object", underControll, lastPosition);
                     lastPosition = path[0];
