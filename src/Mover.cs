@@ -346,8 +346,8 @@ public class Mover : MonoBehaviour {
 
             //****   STOP   ****//
             if(tr_trans.position == nextPoint) {
-
-                // == allows 1e-5, and cells are read by truncation: land on the cell exactly.
+                // "==" allows a few millionths short of the cell; GetPosition truncates, so the
+                // unit is put on the cell itself.
                 tr_trans.position = nextPoint;
 
                 if (path.Count > 0) {
