@@ -18,7 +18,7 @@ public class EnemyTests
         using Play play = new Play("Atreides Level 3");
         Enemy enemy = Play.Find<Enemy>();
         Windtrap windtrap = Play.Find<Windtrap>();
-        // The player's squad (five of it) attacks the enemy's windtrap.
+        // Five of the player's units (a box takes five at most) attack the enemy's windtrap.
         play.Do("box 1 -7 6 -10", "wait 0.1", "drag 10 -8 8 -6", "tap 26 -22");
         var health = new List<int>();
         var credits = new List<int>();
@@ -44,7 +44,7 @@ public class EnemyTests
         Windtrap rebuilt = Play.Find<Windtrap>();
         Assert.NotSame(windtrap, rebuilt);
         Assert.Equal((26.5f, -22.5f), (rebuilt.transform.position.x, rebuilt.transform.position.y));
-        // The refinery's harvester unloaded: credits rose with no building lost.
+        // The refinery's harvester unloaded: credits rose well after the windtrap's refund.
         Assert.Contains(Enumerable.Range(destroyed + 10, credits.Count - destroyed - 10), s => credits[s] >= credits[s - 1] + 10);
     }
 
@@ -117,6 +117,20 @@ public class EnemyTests
         Assert.Contains("sprite \"Quad green", screen);
         Assert.DoesNotContain("Trooper (", screen);
         Assert.Contains("Log: EXIT", play.Log);
+    }
+
+    [Fact]
+    public void AGuardAreaUnitTakesTheEnemyItScansWithinItsRangeAsItsTarget()
+    {
+        using Play play = new Play("Atreides Level 1");
+        GameObject prefab = World.world.allGameObjects.First(p => p.name == "Tank");
+        Tank guard = Object.Instantiate(prefab, new Vector3(3, -12, -5), Quaternion.identity).GetComponent<Tank>();
+        guard.transform.parent = World.world.tr_unitParent;
+        guard.SetData(World.FractionsEnum.Ordos, 1, new[] { "Ordos 1" });
+        play.Do("wait 0.1");
+        // The first unit its scan meets is the player's Trike, 4 cells away: within its range.
+        AIBehaviorAbstract.GetBehavior(AIBehaviorMode.GuardArea, guard, 4, 4).UpdateAI(null);
+        Assert.Same(Play.Find<Trike>(), guard.GetTarget());
     }
 
     /// <summary>The enemy's Trooper and Troopers units, shown or hidden.</summary>
