@@ -52,7 +52,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) Kill(go);
             objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); later.Clear();
             pendingScene = null; QuitRequested = false; ActiveScene = ""; FrameCount = 0;
-            Time.Reset(); Input.Clear();
+            Time.Reset(); Input.Clear(); Random.InitState(Random.DefaultSeed);
         }
 
         /// <summary>Loads a scene at once, as at the start of the player.</summary>

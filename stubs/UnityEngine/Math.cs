@@ -381,10 +381,10 @@ namespace UnityEngine
             "Center: {0}, Extents: {1}", m_Center, m_Extents);
     }
 
-    /// <summary>Repeatable random numbers: one generator with a fixed seed (InitState reseeds it).</summary>
+    /// <summary>Repeatable random numbers: one generator with a fixed seed, reseeded when the host starts a run.</summary>
     public static class Random
     {
-        const int DefaultSeed = 12345;
+        internal const int DefaultSeed = 12345;
         static System.Random s_Rng = new System.Random(DefaultSeed);
 
         public static void InitState(int seed) { s_Rng = new System.Random(seed); }

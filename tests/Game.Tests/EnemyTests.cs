@@ -22,7 +22,7 @@ public class EnemyTests
         play.Do("box 1 -7 6 -10", "wait 0.1", "drag 10 -8 8 -6", "tap 26 -22");
         var health = new List<int>();
         var credits = new List<int>();
-        for (int second = 1; second <= 92; second++)
+        for (int second = 1; second <= 130; second++)
         {
             string screen = play.Do("wait 1");
             health.Add(windtrap == null ? 0 : windtrap.GetHealth());
