@@ -158,7 +158,7 @@ public class GameHost
         tk2dTextMesh text = o.GetComponent<tk2dTextMesh>();
         if (text != null) return where + " text \"" + text.text.Replace("\n", "\\n") + "\"" + Alpha(text.color);
         tk2dBaseSprite sprite = o.GetComponent<tk2dBaseSprite>();
-        if (sprite != null && sprite.CurrentSprite != null) return where + " sprite \"" + sprite.CurrentSprite.name + "\"" + Alpha(sprite.color);
+        if (sprite != null && sprite.CurrentSprite != null) return where + " sprite \"" + sprite.CurrentSprite.name + "\"" + Alpha(sprite.color) + Scale(sprite.scale);
         AudioSource audio = o.GetComponent<AudioSource>();
         if (audio != null)
         {
@@ -169,6 +169,9 @@ public class GameHost
         }
         return null;
     }
+
+    /// <summary>A sprite's width when drawn shorter or longer (a health or progress bar).</summary>
+    private static string Scale(Vector3 s) { return s.x != 1 ? " scale " + s.x.ToString("0.##", CultureInfo.InvariantCulture) : ""; }
 
     private static string Alpha(Color c) { return c.a < 1 ? " alpha " + c.a.ToString("0.##", CultureInfo.InvariantCulture) : ""; }
 }

@@ -346,6 +346,9 @@ public class Mover : MonoBehaviour {
 
             //****   STOP   ****//
             if(tr_trans.position == nextPoint) {
+                // "==" allows a few millionths short of the cell; GetPosition truncates, so the
+                // unit is put on the cell itself.
+                tr_trans.position = nextPoint;
 
                 if (path.Count > 0) {
 

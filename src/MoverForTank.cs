@@ -243,6 +243,9 @@ public class MoverForTank : MonoBehaviour
             
 
             if (tr_trans.position == pTrans) {
+                // "==" allows a few millionths short of the cell; GetPosition truncates, so the
+                // unit is put on the cell itself.
+                tr_trans.position = pTrans;
                 if (path.Count > 0) {
                     Messenger.Broadcast<IActionObject, Point>("On Unit Moved IAction Object", underControll, lastPosition);
                     lastPosition = path[0];

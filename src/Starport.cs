@@ -167,11 +167,16 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 	{
 		orderedItem = unit;
 		// The price is charged over time, and OnCreditsCountingOver places the unit when the
-		// counting finishes.
-		creditsChanger.Down(ActionObjectInformation.GetPrice(unit));
+		// counting finishes. An upgrade, "Upgrade <unit>", costs half the unit's price.
+		creditsChanger.Down(unit.Contains("Upgrade") ? ActionObjectInformation.GetPrice(unit.Split(' ')[1])/2 : ActionObjectInformation.GetPrice(unit));
 	}
 
-	public void OnCreditsCountingOver(){ PlaceItem(orderedItem); }
+	public void OnCreditsCountingOver(){
+		if(!orderedItem.Contains("Upgrade"))
+			PlaceItem(orderedItem);
+		else if(World.world.IsTagContainsPlayerName(GetTag()))
+			World.world.GetPlayer(TagParser.GetFractionAndNumber(GetTag())).AddUlockedUnit(orderedItem.Split(' ')[1]);
+	}
 
 	private void PlaceItem(string item)
 	{

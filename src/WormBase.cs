@@ -105,6 +105,9 @@ public class WormBase :UnitAbstract {
         if(IsNearestUnitClose()) {
 
             if(IsWormUnderUnit()) {
+                // The prey under the worm is the one eaten, not the object that stood on the cell
+                // the worm set out for (a moving prey has left it by now).
+                worm.target = unitsForWorm[distIndexes[0].index];
                 worm.Fire(new Vector2(worm.GetPosition().column, -worm.GetPosition().row));
 
                 // Only the nearest entry is removed; the units list stays as it is, so the other
