@@ -280,6 +280,8 @@ public class Repair : MonoBehaviour, IBuilding, IActionObject
             World.world.SetObjectIDToMap(unit.GetID(), -(int)pos.y, (int)pos.x, unit);
             
             goUnit.SetActive(true);
+            // Hiding the unit stopped its AI coroutine, so it is started again.
+            if (unit.GetFireable() != null) (unit as MonoBehaviour).StartCoroutine("UpdateAIEn");
             creditsChanger.OnItemPlaced();
             isBusy = false;
         }

@@ -44,6 +44,7 @@ public class Play : IDisposable
     public void Dispose()
     {
         Debug.Logged -= OnLogged;
+        Engine.Reset(); // the scene ends with the test, while World.world is still its own
         if (File.Exists(prefs)) File.Delete(prefs);
     }
 }
