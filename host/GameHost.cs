@@ -170,6 +170,7 @@ public class GameHost
         return null;
     }
 
+    /// <summary>A sprite's width when drawn shorter or longer (a health or progress bar).</summary>
     private static string Scale(Vector3 s) { return s.x != 1 ? " scale " + s.x.ToString("0.##", CultureInfo.InvariantCulture) : ""; }
 
     private static string Alpha(Color c) { return c.a < 1 ? " alpha " + c.a.ToString("0.##", CultureInfo.InvariantCulture) : ""; }
