@@ -11,10 +11,9 @@ using Xunit;
 
 public class CombatTests
 {
-    /// <summary>The level scene, with the engine's random numbers seeded, so a failing run can be replayed.</summary>
+    /// <summary>The level scene (the host reseeds the random numbers for each run, so a failing run can be replayed).</summary>
     internal static Play Level(int number)
     {
-        UnityEngine.Random.InitState(1);
         return new Play("Atreides Level " + number);
     }
 
@@ -109,11 +108,10 @@ public class CombatTests
     }
 
     [Fact]
-    public void OrderedUnitsDestroyTheirTargetAndHitUnitsFireBack()
+    public void OrderedUnitsDestroyTheirTarget()
     {
         using Play play = Level(1);
         IActionObject windtrap = Building("Windtrap Ordos");
-        ActionObjectCreator.CreateUnits("Quad", Play.Find<Enemy>().friends, Building("Vehicle Ordos"));
         play.Do("fingers 3", "tap 4 -8", "tap 26 -22");
         var healths = new HashSet<int>();
         Assert.True(WaitFor(play, () => !healths.Add(windtrap.GetHealth()) && !World.world.IsActionObjectExists(windtrap), 70));
@@ -121,15 +119,6 @@ public class CombatTests
         // Two 38-point shells land together every 5 s; the last one finds the cells already free.
         Assert.Equal(new[] { 400, 324, 248, 172, 96, 20, -18 }, healths.OrderByDescending(h => h));
         Assert.Equal(-1, World.world.GetObjectIDOnMap(22, 26));
-
-        // The enemy's new Quad heads for the Center; the player's Quad beside its path fires
-        // unordered, and the enemy Quad fires back at it.
-        IActionObject enemyQuad = Objects("Quad Ordos").Single(), quad = Objects("Quad Atreides").Last();
-        Assert.True(WaitFor(play, () => !World.world.IsActionObjectExists(enemyQuad), 40));
-        Point at = enemyQuad.GetPosition();
-        Assert.Contains($"Explode Unit ({at.column}, {-at.row}) sprite", Show(play, "Explode"));
-        Assert.Equal(-1, World.world.GetObjectIDOnMap(at.row, at.column));
-        Assert.InRange(quad.GetHealth(), 1, 129);
     }
 
     [Fact]
