@@ -148,6 +148,8 @@ public class GameHost
             bool hidden = o.GetComponent<GroundItem>() != null || o.GetComponent<WarFogSprite>() != null;
             if (filter.Length == 0 ? hidden : !line.Contains(filter, StringComparison.OrdinalIgnoreCase)) continue;
             output.WriteLine(line);
+            AudioSource audio = o.GetComponent<AudioSource>();
+            if (audio != null) audio.oneShots.Clear();
         }
     }
 
@@ -163,7 +165,6 @@ public class GameHost
         if (audio != null)
         {
             string played = audio.oneShots.Count > 0 ? " sounds " + string.Join(", ", audio.oneShots) : "";
-            audio.oneShots.Clear();
             string playing = audio.isPlaying && audio.clip != null ? " plays \"" + audio.clip.name + "\"" : "";
             return playing.Length + played.Length == 0 ? null : where + " audio" + playing + played;
         }

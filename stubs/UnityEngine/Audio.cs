@@ -20,7 +20,7 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        /// <summary>Clips started with PlayOneShot, newest last; the host reads and clears it.</summary>
+        /// <summary>The last 20 clips started with PlayOneShot, newest last; the host reads and clears it.</summary>
         public readonly List<string> oneShots = new List<string>();
 
         public bool isPlaying
@@ -37,7 +37,9 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            if (oneShot != null) oneShots.Add(oneShot.name);
+            if (oneShot == null) return;
+            oneShots.Add(oneShot.name);
+            if (oneShots.Count > 20) oneShots.RemoveAt(0);
         }
     }
 }

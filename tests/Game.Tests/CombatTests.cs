@@ -122,6 +122,19 @@ public class CombatTests
     }
 
     [Fact]
+    public void AnEnemyUnitThatIsHitFiresBackUntilItIsDestroyed()
+    {
+        using Play play = Level(3);
+        IActionObject quad = World.world.GetActionObject(World.world.GetObjectIDOnMap(8, 5));
+        // The first wave's Quad drives at the Center; the squad beside it fires unordered.
+        Assert.True(WaitFor(play, () => Objects("Quad Ordos").Any(), 110));
+        IActionObject enemyQuad = Objects("Quad Ordos").Single();
+        Assert.True(WaitFor(play, () => !World.world.IsActionObjectExists(enemyQuad), 40));
+        Assert.InRange(quad.GetHealth(), 1, ActionObjectInformation.GetHealth("Quad") - 1);
+        Assert.Contains("Explosion2", Show(play, "Sound"));
+    }
+
+    [Fact]
     public void TurretsFireAtEnemiesInRangeByThemselvesAndWhereThePlayerTaps()
     {
         using Play play = Level(6);
