@@ -17,13 +17,6 @@ public class CombatTests
         return new Play("Atreides Level " + number);
     }
 
-    internal static string Show(Play play, string filter)
-    {
-        play.Screen.GetStringBuilder().Clear();
-        play.Host.Show(filter);
-        return play.Screen.ToString();
-    }
-
     internal static IEnumerable<IActionObject> Objects(string tagStart)
     {
         return Engine.Objects.Select(o => o.GetComponent<IActionObject>())
@@ -71,7 +64,7 @@ public class CombatTests
         Assert.DoesNotContain("text \"SiegeTank\"", store);
         play.Do("press Tank", "press Tank");
         play.Do("fingers 3", "tap 13 -3", "tap 13 -3", "press Upgrade");
-        Assert.Contains("Store Price (5, -7) text \"225\"", Show(play, "Store Price")); // Upgrade Launcher: half of 450
+        Assert.Contains("Store Price (5, -7) text \"225\"", play.Show("Store Price")); // Upgrade Launcher: half of 450
         play.Do("press Upgrade");
         store = play.Do("fingers 3", "tap 1 -1", "tap 1 -1");
         Assert.Contains("Store Item (5, -6.5) text \"HI-TECH\"", store);
@@ -103,7 +96,7 @@ public class CombatTests
         play.Do("wait 20");
         Assert.Equal(new Point(4, 7), soldier.GetPosition());
         Assert.Equal(new Point(10, 6), tank.GetPosition());
-        Assert.Contains("Credits Count (14, -0.5) text \"1115\"", Show(play, "Credits Count")); // 1700 - 60 - 300 - 225
+        Assert.Contains("Credits Count (14, -0.5) text \"1115\"", play.Show("Credits Count")); // 1700 - 60 - 300 - 225
         Assert.DoesNotContain(play.Log, l => l.StartsWith("Error"));
     }
 
@@ -115,7 +108,7 @@ public class CombatTests
         play.Do("fingers 3", "tap 4 -8", "tap 26 -22");
         var healths = new HashSet<int>();
         Assert.True(WaitFor(play, () => !healths.Add(windtrap.GetHealth()) && !World.world.IsActionObjectExists(windtrap), 70));
-        Assert.Contains("Explode Building (26.5, -22.5) sprite", Show(play, "Explode"));
+        Assert.Contains("Explode Building (26.5, -22.5) sprite", play.Show("Explode"));
         // Two 38-point shells land together every 5 s; the last one finds the cells already free.
         Assert.Equal(new[] { 400, 324, 248, 172, 96, 20, -18 }, healths.OrderByDescending(h => h));
         Assert.Equal(-1, World.world.GetObjectIDOnMap(22, 26));
@@ -131,7 +124,7 @@ public class CombatTests
         IActionObject enemyQuad = Objects("Quad Ordos").Single();
         Assert.True(WaitFor(play, () => !World.world.IsActionObjectExists(enemyQuad), 40));
         Assert.InRange(quad.GetHealth(), 1, ActionObjectInformation.GetHealth("Quad") - 1);
-        Assert.Contains("Explosion2", Show(play, "Sound"));
+        Assert.Contains("Explosion2", play.Show("Sound"));
     }
 
     [Fact]
@@ -180,7 +173,7 @@ public class CombatTests
         Assert.True(WaitFor(play, () => unit.activeSelf, 3));
         Assert.Equal(200, tank.GetHealth());
         Assert.Equal(1, Distance(tank, Building("Repair Atreides")));
-        Show(play, "Sound");
+        play.Show("Sound");
         string screen = play.Do("wait 5");
         Assert.Contains("Credits Count (14, -0.5) text \"1670\"", screen);
         // Back in the field, it opens fire by itself on the enemy Center within its range.
@@ -197,7 +190,7 @@ public class CombatTests
         Assert.True(WaitFor(play, () => !visited.Add(worm.GetPosition()) && !World.world.IsActionObjectExists(trike), 60));
         Assert.All(visited, c => Assert.True(World.world.IsDesertAt(c)));
         Assert.Equal(-1, World.world.GetObjectIDOnMap(trike.GetPosition().row, trike.GetPosition().column));
-        Assert.Contains("WormEats", Show(play, "Sound"));
-        Assert.DoesNotContain("Explode", Show(play, "Explode"));
+        Assert.Contains("WormEats", play.Show("Sound"));
+        Assert.DoesNotContain("Explode", play.Show("Explode"));
     }
 }

@@ -6,13 +6,6 @@ using Xunit;
 
 public class EconomyTests
 {
-    private static string Show(Play play, string filter)
-    {
-        play.Screen.GetStringBuilder().Clear();
-        play.Host.Show(filter);
-        return play.Screen.ToString();
-    }
-
     /// <summary>The player's own object of that class (the enemy's base has the same classes).</summary>
     private static T Own<T>() where T : Component
     {
@@ -106,7 +99,7 @@ public class EconomyTests
         WaitUntil(play, () => harvester.spice > 0, 30);
         Assert.Equal((19, -5), ((int)harvester.transform.position.x, (int)harvester.transform.position.y));
         Assert.Equal(600, harvester.spice);
-        Assert.Contains("Ground (19, -5) sprite \"Spice low 20\"", Show(play, "Ground (19, -5)"));
+        Assert.Contains("Ground (19, -5) sprite \"Spice low 20\"", play.Show("Ground (19, -5)"));
 
         play.Do("tap 19 -5", "tap 13 -3.5");
         WaitUntil(play, () => harvester.isInRefinery, 20);
@@ -114,7 +107,7 @@ public class EconomyTests
         Assert.InRange(Player.instance.credits, 350, 380);
         WaitUntil(play, () => Player.instance.credits >= 1000, 150);
         Assert.Contains("plays \"VictoryByTheHouseAtreides\"", play.Do("wait 2"));
-        Assert.Matches("Ground \\((1[7-9]|2[0-2]), -[2-8]\\) sprite \"Desert 23\"", Show(play, "Desert 23"));
+        Assert.Matches("Ground \\((1[7-9]|2[0-2]), -[2-8]\\) sprite \"Desert 23\"", play.Show("Desert 23"));
         Assert.True(enemy.credits >= 990 + 600);
     }
 
@@ -130,7 +123,7 @@ public class EconomyTests
         Assert.Equal((-30, 0, 2), (player.currentPower, player.totallPower, player.buildingCount));
         Refinery refinery = Own<Refinery>();
         int health = refinery.health;
-        WaitUntil(play, () => Show(play, "Message Text").Contains("text \"LOW POWER\""), 20);
+        WaitUntil(play, () => play.Show("Message Text").Contains("text \"LOW POWER\""), 20);
         Assert.Equal((980, health - 20), (player.center.health, refinery.health));
         play.Do("wait 20");
         Assert.Equal((960, health - 40), (player.center.health, refinery.health));

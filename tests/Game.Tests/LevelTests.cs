@@ -4,13 +4,6 @@ using Xunit;
 
 public class LevelTests
 {
-    private static string Show(Play play, string filter)
-    {
-        play.Screen.GetStringBuilder().Clear();
-        play.Host.Show(filter);
-        return play.Screen.ToString();
-    }
-
     [Fact]
     public void LevelLoadsTerrainFogSpiceBothBasesAndCredits()
     {
@@ -24,10 +17,10 @@ public class LevelTests
         Assert.Equal(5, World.world.GetPlayerBuildings("Ordos 1").Count);
         Assert.Equal(32, World.world.Width);
         Assert.Equal(1024, Engine.Objects.Count(o => o.GetComponent<GroundItem>() != null));
-        Assert.Contains("Ground (11, -5) sprite \"Plato hill 1\"", Show(play, "Ground (11, -5)"));
+        Assert.Contains("Ground (11, -5) sprite \"Plato hill 1\"", play.Show("Ground (11, -5)"));
         Assert.Equal(77, World.world.GetSpice().Count);
         Assert.Equal(600, World.world.GetSpice()[new Point(5, 19)].cost);
-        string fog = Show(play, "Fog (");
+        string fog = play.Show("Fog (");
         Assert.DoesNotContain("Fog (4, -4)", fog);
         Assert.DoesNotContain("Fog (2, -8)", fog);
         Assert.Contains("Fog (20, -20)", fog);
@@ -90,7 +83,7 @@ public class LevelTests
     {
         using Play play = new Play("Atreides Level 1");
         Trike trike = Play.Find<Trike>();
-        Assert.Contains("Fog (13, -6)", Show(play, "Fog ("));
+        Assert.Contains("Fog (13, -6)", play.Show("Fog ("));
         play.Do("tap 2 -8", "tap 13 -6");
         for (int i = 0; i < 60 && trike.GetPosition() != new Point(6, 13); i++)
         {
@@ -98,7 +91,7 @@ public class LevelTests
             Assert.DoesNotContain(trike.path, cell => cell.column == 11 && cell.row >= 2 && cell.row <= 9);
         }
         Assert.Equal(new Point(6, 13), trike.GetPosition());
-        Assert.DoesNotContain("Fog (13, -6)", Show(play, "Fog ("));
+        Assert.DoesNotContain("Fog (13, -6)", play.Show("Fog ("));
     }
 
     [Fact]
@@ -135,11 +128,11 @@ public class LevelTests
         play.Do("type splurgeola", "press Enter");
         Assert.Equal(25000, Player.instance.credits);
         play.Do("type LOOKAROUND", "press Enter");
-        Assert.DoesNotContain("Fog (", Show(play, "Fog ("));
+        Assert.DoesNotContain("Fog (", play.Show("Fog ("));
         string screen = play.Do("press Restart mission", "wait 0.1");
         Assert.Contains("scene: Atreides Level 1\n", screen);
         Assert.Contains("Credits Count (14, -0.5) text \"990\"", screen);
-        Assert.Contains("Fog (20, -20)", Show(play, "Fog ("));
+        Assert.Contains("Fog (20, -20)", play.Show("Fog ("));
         play.Do("key Escape", "press Pick another house");
         Assert.Equal("Select Your House", Engine.ActiveScene);
         Assert.Equal("NO LEVEL", PlayerPrefs.GetString("Load Level"));
@@ -154,9 +147,9 @@ public class LevelTests
         Assert.DoesNotContain("Credits low", play.Do("wait 3.5"));
         Assert.DoesNotContain("Quad (3, -8)", play.Do("tap 3 -8", "key Delete"));
         Assert.Contains("Center (22.5, -22.5)", play.Do("tap 22 -22", "key Delete"));
-        Assert.Contains("Fog (", Show(play, "Fog ("));
+        Assert.Contains("Fog (", play.Show("Fog ("));
         play.Do("key C");
-        Assert.DoesNotContain("Fog (", Show(play, "Fog ("));
+        Assert.DoesNotContain("Fog (", play.Show("Fog ("));
     }
 
     [Fact]
@@ -232,7 +225,7 @@ public class LevelTests
         using Play play = new Play("Atreides Level 1");
         World.world.DeleteFogArea(new Point(30, 1), 2);
         play.Host.Run("wait 0.1");
-        string fog = Show(play, "Fog (");
+        string fog = play.Show("Fog (");
         foreach (string cell in new[] { "(0, -28)", "(3, -28)", "(3, -31)", "(0, -31)" }) Assert.DoesNotContain("Fog " + cell + " ", fog);
         foreach (string cell in new[] { "(4, -28)", "(0, -27)", "(3, -27)" }) Assert.Contains("Fog " + cell + " ", fog);
     }

@@ -30,8 +30,14 @@ public class Play : IDisposable
     public string Do(params string[] commands)
     {
         foreach (string c in commands) Host.Run(c);
+        return Show("");
+    }
+
+    /// <summary>What show with that filter prints now.</summary>
+    public string Show(string filter)
+    {
         Screen.GetStringBuilder().Clear();
-        Host.Show("");
+        Host.Show(filter);
         return Screen.ToString();
     }
 
