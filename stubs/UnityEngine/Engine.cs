@@ -93,25 +93,21 @@ namespace UnityEngine
             if (pendingScene != null) LoadPending();
         }
 
-        /// <summary>The per-frame messages a behaviour's class has, looked up once per class.</summary>
+        /// <summary>The per-frame messages a behaviour's class has (FindMethod caches them per class).</summary>
         internal sealed class Hooks
         {
             public MethodInfo start, update, lateUpdate, onGUI;
         }
 
-        private static readonly Dictionary<Type, Hooks> hooksByType = new Dictionary<Type, Hooks>();
-
         private static Hooks HooksOf(MonoBehaviour b)
         {
             if (b.hooks != null) return b.hooks;
             Type type = b.GetType();
-            if (!hooksByType.TryGetValue(type, out Hooks h))
-                hooksByType[type] = h = new Hooks
-                {
-                    start = FindMethod(type, "Start"), update = FindMethod(type, "Update"),
-                    lateUpdate = FindMethod(type, "LateUpdate"), onGUI = FindMethod(type, "OnGUI")
-                };
-            return b.hooks = h;
+            return b.hooks = new Hooks
+            {
+                start = FindMethod(type, "Start"), update = FindMethod(type, "Update"),
+                lateUpdate = FindMethod(type, "LateUpdate"), onGUI = FindMethod(type, "OnGUI")
+            };
         }
 
         private static void CallStarted(MonoBehaviour b, MethodInfo m)
