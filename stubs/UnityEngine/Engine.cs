@@ -139,7 +139,7 @@ namespace UnityEngine
             int index = sceneOrder.IndexOf(name);
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (b.awoken && b.gameObject.activeInHierarchy) Invoke(b, "OnLevelWasLoaded", new object[] { index });
-            SceneManager.RaiseLoaded(new Scene(name, index));
+            SceneManager.RaiseLoaded(new Scene(name));
         }
 
         internal static void Created(GameObject go) { objects.Add(go); }

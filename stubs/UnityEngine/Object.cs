@@ -115,13 +115,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components) if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
         /// <summary>Calls the named method on every behaviour of an active object, private ones too.</summary>
         public void SendMessage(string methodName)
         {
@@ -209,9 +202,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
         public Vector3 position
         {
             get { return worldPosition; }
@@ -240,12 +230,6 @@ namespace UnityEngine
             set { position = parentRef == null ? value : parentRef.worldPosition + parentRef.worldRotation * value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return parentRef == null ? worldRotation : Inverse(parentRef.worldRotation) * worldRotation; }
-            set { rotation = parentRef == null ? value : parentRef.worldRotation * value; }
-        }
-
         private void Shift(Vector3 delta)
         {
             worldPosition += delta;
@@ -261,7 +245,6 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
         public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
-        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
 
         public void Rotate(Vector3 axis, float angle)
         {
@@ -273,12 +256,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
-        }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform t in children) if (t.name == childName) return t;
-            return null;
         }
 
         private static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }

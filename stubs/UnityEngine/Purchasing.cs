@@ -1,8 +1,6 @@
 // Stand-in for Unity IAP, not the real library: a billing stand-in where every purchase answers unpaid.
 // Initialize answers OnInitialized on the next frame with the configured products. InitiatePurchase
-// answers OnPurchaseFailed(PurchasingUnavailable) on the next frame; only a test's own call may set
-// UnityPurchasing.TestPurchasesSucceed (nothing else in the project sets it) to have purchases
-// answer ProcessPurchase instead.
+// answers OnPurchaseFailed(PurchasingUnavailable) on the next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -98,9 +96,8 @@ namespace UnityEngine.Purchasing
         }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase { get; internal set; }
-        /// <summary>Null until a purchase succeeds.</summary>
-        public string receipt { get; internal set; }
+        public bool availableToPurchase { get; }
+        public string receipt { get; }
     }
 
     public class ProductCollection
@@ -138,10 +135,6 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        /// <summary>False: every purchase answers unpaid. Only a test's own call may set it true;
-        /// nothing else in the project sets it.</summary>
-        public static bool TestPurchasesSucceed = false;
-
         /// <summary>Answers on the next frame: OnInitialized with the configured products (all
         /// available), or OnInitializeFailed(NoProductsAvailable) when none were added.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -185,16 +178,8 @@ namespace UnityEngine.Purchasing
                     m_Pending = false;
                     if (!product.availableToPurchase)
                         m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    else if (!TestPurchasesSucceed)
-                        m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
                     else
-                    {
-                        product.receipt = "stand-in receipt";
-                        PurchaseProcessingResult result = m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
-                        // A completed consumable can be bought again; anything else stays taken.
-                        product.availableToPurchase =
-                            result == PurchaseProcessingResult.Complete && product.definition.type == ProductType.Consumable;
-                    }
+                        m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
                 });
             }
         }

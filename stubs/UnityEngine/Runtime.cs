@@ -34,7 +34,6 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<int> mouseDown = new HashSet<int>();
         private static Touch[] current = new Touch[0];
 
@@ -44,7 +43,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static bool anyKeyDown { get { return down.Count > 0 || mouseDown.Count > 0; } }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
 
         /// <summary>Keys that go down in the next frame (and are held during it).</summary>
@@ -58,7 +57,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            down.Clear(); held.Clear(); mouseDown.Clear();
+            down.Clear(); mouseDown.Clear();
             current = new Touch[0];
         }
     }
@@ -101,14 +100,6 @@ namespace UnityEngine
         {
             Values[key] = value;
             File.WriteAllText(file, JsonSerializer.Serialize(Values));
-        }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            if (File.Exists(file)) File.Delete(file);
         }
     }
 
@@ -178,16 +169,15 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        internal Scene(string name) { this.name = name; }
         public string name { get; private set; }
-        public int buildIndex { get; private set; }
     }
 
     public static class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene, -1); }
+        public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
 
         /// <summary>The scene loads at the end of the frame.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }

@@ -18,8 +18,6 @@ public class tk2dSpriteCollectionData
     private readonly List<tk2dSpriteDefinition> definitions = new List<tk2dSpriteDefinition>();
     private readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
-    public tk2dSpriteDefinition[] spriteDefinitions { get { return definitions.ToArray(); } }
-
     public int GetSpriteIdByName(string name)
     {
         if (name == null) return -1;
@@ -86,8 +84,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public int DefaultClipId { get { return defaultClipId; } set { defaultClipId = value; } }
     public tk2dBaseSprite Sprite { get { return GetComponent<tk2dBaseSprite>(); } }
-    public bool Playing { get { return current != null; } }
-    public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
 
     void Start()
     {
