@@ -731,24 +731,22 @@ public class Enemy : MonoBehaviour, IEnemy, ICredits
 
                 List<float> creatingTimes = new List<float>();
 
-                // Each pass gives every idle building the first queued unit it can build,
+                // Each pass gives the head of the queue to every idle building that can build it,
                 // then waits for the slowest item ordered plus 3 seconds. If nothing was ordered,
                 // Mathf.Max of an empty array is 0 and the wait is 3 seconds.
                 while(attackingUnits.Count > 0 && (vehicles.Count > 0 || barracks.Count > 0))
                 {
                     for (int i = 0; i < allBuildings.Count && attackingUnits.Count > 0; i++) 
                     {
-                        int item = attackingUnits.FindIndex (allBuildings[i].CanBuild);
-
-                        if (item >= 0 && !allBuildings[i].IsDoingTask()) 
+                        if (allBuildings[i].CanBuild (attackingUnits[0]) && !allBuildings[i].IsDoingTask()) 
                         {
-							allBuildings[i].BuildItem(attackingUnits[item], null);
+							allBuildings[i].BuildItem(attackingUnits[0], null);
 
-							creatingTimes.Add (EnemyUnitOrderMaker.GetCreatingTimeForUnit (attackingUnits [item]));
+							creatingTimes.Add (EnemyUnitOrderMaker.GetCreatingTimeForUnit (attackingUnits [0]));
 
 							if(attackingUnits.Count > 0)
 							{
-								attackingUnits.RemoveAt(item);
+								attackingUnits.RemoveAt(0);
 							}
                         }
                     }

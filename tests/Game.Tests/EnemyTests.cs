@@ -111,9 +111,9 @@ public class EnemyTests
         using Play play = new Play("Atreides Level 3");
         Ordos<Center>().Damage(int.MaxValue, null); // no Center: nothing is rebuilt
         Play.Find<Barracks>().Damage(int.MaxValue, null);
-        // AI on at 60 s: of the wave (a Trooper, then a Quad) the factory takes the Quad at once,
-        // and the Trooper, which no factory left can build, leaves the queue after the pass.
-        string screen = play.Do("wait 73.5");
+        // AI on at 60 s: the wave's head, a Trooper, which no factory left can build, leaves the
+        // queue after the first pass (3 s), and the factory takes the Quad (12 s) in the next.
+        string screen = play.Do("wait 79");
         Assert.Contains("sprite \"Quad green", screen);
         Assert.DoesNotContain("Trooper (", screen);
         Assert.Contains("Log: EXIT", play.Log);
