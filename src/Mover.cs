@@ -104,7 +104,7 @@ public class Mover : MonoBehaviour {
         }
 
         path.Clear();
-        if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
+        FreeBusyPosition();
         lastPosition = underControll.GetPosition();
         this.target = target; 
 
@@ -283,6 +283,17 @@ public class Mover : MonoBehaviour {
     }
 
     /// <summary>
+    /// Frees the tile reserved for the next step when the path is dropped, unless another unit holds it.
+    /// </summary>
+    private void FreeBusyPosition() {
+
+        if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) {
+
+            World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
+        }
+    }
+
+    /// <summary>
     /// Intended to be called once per frame. Map tiles are (row, column), and in world space x =
     /// column and y = -row.
     /// </summary>
@@ -306,7 +317,7 @@ public class Mover : MonoBehaviour {
 
                     path.Clear();
                     rotationStarted = false;
-                    if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
+                    FreeBusyPosition();
 
                     if (target != null) {
                         Vector2 vectorToTarget = (new Vector2(target.GetPosition().column,  - target.GetPosition().row) - (Vector2)tr_trans.position).normalized;

@@ -90,7 +90,7 @@ public class MoverForTank : MonoBehaviour
             }
         }
         path.Clear();
-        if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
+        FreeBusyPosition();
         lastPosition = underControll.GetPosition();
         this.target = target;
         baseAImono.AStar(tr_trans.position, toPosition);
@@ -192,6 +192,14 @@ public class MoverForTank : MonoBehaviour
         World.world.SetObjectIDToMap(-1, lastPosition.row, lastPosition.column, null);
     }
 
+    private void FreeBusyPosition()
+    {
+        if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID)
+        {
+            World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
+        }
+    }
+
     public void UpdateMoving()
     {
         if (path.Count > 0)
@@ -205,7 +213,7 @@ public class MoverForTank : MonoBehaviour
             {
                 path.Clear();
                 isChasisRotated = false;
-                if (World.world.GetObjectIDOnMap(lastBusyPosition.row, lastBusyPosition.column) == busyID) World.world.SetObjectIDToMap(-1, lastBusyPosition.row, lastBusyPosition.column, null);
+                FreeBusyPosition();
                 if (this.target != null)
                 {
                     Vector2 derivative = (new Vector2(target.GetPosition().column, -target.GetPosition().row) - (Vector2)tr_trans.position).normalized;
