@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Factory building with a 3x3 footprint that sells the units in availbleItems and places each
-/// finished unit on a random free cell next to it.
+/// Factory building with a 3x3 footprint that sells the units in availbleItems and "Upgrade
+/// &lt;unit&gt;" items, and places each finished unit on a random free cell next to it.
 /// </summary>
 public class Starport : MonoBehaviour, IActionObject, IBuilding {
 
