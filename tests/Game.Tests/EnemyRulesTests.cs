@@ -66,7 +66,7 @@ public class EnemyRulesTests
     }
 
     [Fact]
-    public void CampaignGivesEachNextMissionItsPasswordAndEndsAfterLevel9()
+    public void CampaignGivesEachNextMissionItsPasswordAndEndsAfterLevel9AndCheatCodesMapToTheirActions()
     {
         var passwords = new List<string>();
         for (string level = "Atreides Level 1"; (level = Levels.GetNextLevel(level)) != Levels.END_GAME_NO_LEVEL;)
@@ -78,6 +78,10 @@ public class EnemyRulesTests
         Assert.Equal(Levels.END_GAME_NO_LEVEL, Levels.GetNextLevel("Atreides Level 9"));
         Assert.Throws<KeyNotFoundException>(() => Levels.GetNextLevel(Levels.MAIN_MENU));
         Assert.Throws<KeyNotFoundException>(() => Cheats.GetLevelPassword("Atreides Level 1"));
+        Assert.Equal("25000", Cheats.GetActionPostfix(Cheats.GetAction("SPLURGEOLA")));
+        Assert.Equal(Cheats.ClearFogAction, Cheats.GetAction("LOOKAROUND"));
+        Assert.False(Cheats.IsCheatOk("diplomatic"));
+        Assert.Equal("", Cheats.GetActionPostfix(Cheats.GetAction("NOPE")));
     }
 
     private static GameObject Inactive(string name)

@@ -16,22 +16,6 @@ public class MenuRulesTests
     }
 
     [Fact]
-    public void CheatCodesMapToTheirActionsAndEachLevelPasswordLeadsBackToItsLevel()
-    {
-        for (int level = 2; level <= 9; level++)
-        {
-            string action = Cheats.GetAction(Cheats.GetLevelPassword("Atreides Level " + level));
-            Assert.StartsWith(Cheats.LoadLevelAction, action);
-            Assert.Equal("Atreides Level " + level, Cheats.GetActionPostfix(action));
-        }
-        Assert.Equal("25000", Cheats.GetActionPostfix(Cheats.GetAction("SPLURGEOLA")));
-        Assert.Equal(Cheats.ClearFogAction, Cheats.GetAction("LOOKAROUND"));
-        Assert.False(Cheats.IsCheatOk("diplomatic"));
-        Assert.Equal("", Cheats.GetActionPostfix(Cheats.GetAction("NOPE")));
-        Assert.Throws<KeyNotFoundException>(() => Cheats.GetLevelPassword("Atreides Level 1"));
-    }
-
-    [Fact]
     public void SpeachesAreFoundByLevelAndType()
     {
         for (int level = 1; level <= 9; level++)
