@@ -56,7 +56,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
 
@@ -64,16 +64,14 @@ namespace UnityEngine.Purchasing
 
         sealed class StandConfiguration : IGooglePlayConfiguration
         {
-            internal string publicKey;
-            public void SetPublicKey(string key) { publicKey = key; }
+            public void SetPublicKey(string key) { }
         }
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
@@ -110,7 +108,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
         public Product purchasedProduct { get; }
     }
 
@@ -176,10 +173,7 @@ namespace UnityEngine.Purchasing
                 UnityEngine.Engine.Later(() =>
                 {
                     m_Pending = false;
-                    if (!product.availableToPurchase)
-                        m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    else
-                        m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
+                    m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
                 });
             }
         }
