@@ -50,10 +50,10 @@ public class CombatRulesTests
         Worm worm = (Worm)Objects("Worm").Single();
         play.Do("fingers 3", "tap 2 -9", "tap 12 -5", "fingers 3", "tap 2 -8", "tap 12 -6", "wait 0.5");
         // Mid-step between its wanderings, the worm is sent round the enemy's rock to the far corner.
-        WaitFor(play, () => worm.path.Count > 0 && !worm.isPathRequested, 5);
+        play.WaitFor(() => worm.path.Count > 0 && !worm.isPathRequested, 5);
         worm.Go(new Vector2(31, -31), PathFindMode.Normal);
         var wormPath = new HashSet<Point>();
-        WaitFor(play, () => { wormPath.UnionWith(worm.path); return false; }, 10);
+        play.WaitFor(() => { wormPath.UnionWith(worm.path); return false; }, 10);
 
         bool Hill(Point p) { return p.column == 11 && p.row >= 2 && p.row <= 9; }
         Assert.Contains(soldier.path, Hill);

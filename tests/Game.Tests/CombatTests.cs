@@ -39,13 +39,6 @@ public class CombatTests
             .Min(c => Math.Max(Math.Abs(u.row - (int)c.y), Math.Abs(u.column - (int)c.x)));
     }
 
-    /// <summary>Runs half seconds until the condition holds or the time is up.</summary>
-    internal static bool WaitFor(Play play, Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.25f) play.Host.Run("wait 0.25");
-        return condition();
-    }
-
     [Fact]
     public void FactoriesTrainTheLevelsUnitsBesideThemAndUpgradesUnlockTheirUnit()
     {
@@ -75,23 +68,23 @@ public class CombatTests
         ActionObjectCreator.CreateUnits("Trooper", enemy.friends, Building("Barracks Ordos"));
         ActionObjectCreator.CreateUnits("Devastator", enemy.friends, Building("Vehicle Ordos"));
 
-        Assert.True(WaitFor(play, () => Objects("Trooper Ordos").Any(), 8));
+        Assert.True(play.WaitFor(() => Objects("Trooper Ordos").Any(), 8));
         Assert.Equal(1, Distance(Objects("Trooper Ordos").Single(), Building("Barracks Ordos")));
         Assert.Equal(3, ((Soldier)Objects("Trooper Ordos").Single()).aiBehavior.fireDistation);
         ActionObjectCreator.CreateUnits("Troopers", enemy.friends, Building("Barracks Ordos"));
-        Assert.True(WaitFor(play, () => Objects("Tank Atreides").Count() == 2, 15));
+        Assert.True(play.WaitFor(() => Objects("Tank Atreides").Count() == 2, 15));
         IActionObject soldier = Objects("Soldier Atreides").Last(), tank = Objects("Tank Atreides").Last();
         Assert.Equal(1, Distance(soldier, Building("Barracks Atreides")));
         Assert.Equal(1, Distance(tank, Building("Vehicle Atreides")));
         Assert.Contains("Launcher", Player.instance.unlockedUnits);
-        Assert.True(WaitFor(play, () => Objects("Troopers Ordos").Any(), 5));
+        Assert.True(play.WaitFor(() => Objects("Troopers Ordos").Any(), 5));
         Assert.Equal(1, Distance(Objects("Troopers Ordos").Single(), Building("Barracks Ordos")));
         Assert.Equal(3, ((Infantry)Objects("Troopers Ordos").Single()).aiBehavior.fireDistation);
 
         // The new units obey orders.
         Point s = soldier.GetPosition(), t = tank.GetPosition();
         play.Do("fingers 3", $"tap {s.column} {-s.row}", "tap 7 -4", "fingers 3", $"tap {t.column} {-t.row}", "tap 6 -10");
-        Assert.True(WaitFor(play, () => Objects("Devastator Ordos").Any(), 40));
+        Assert.True(play.WaitFor(() => Objects("Devastator Ordos").Any(), 40));
         Assert.Equal(1, Distance(Objects("Devastator Ordos").Single(), Building("Vehicle Ordos")));
         play.Do("wait 20");
         Assert.Equal(new Point(4, 7), soldier.GetPosition());
@@ -107,7 +100,7 @@ public class CombatTests
         IActionObject windtrap = Building("Windtrap Ordos");
         play.Do("fingers 3", "tap 4 -8", "tap 26 -22");
         var healths = new HashSet<int>();
-        Assert.True(WaitFor(play, () => !healths.Add(windtrap.GetHealth()) && !World.world.IsActionObjectExists(windtrap), 70));
+        Assert.True(play.WaitFor(() => !healths.Add(windtrap.GetHealth()) && !World.world.IsActionObjectExists(windtrap), 70));
         Assert.Contains("Explode Building (26.5, -22.5) sprite", play.Show("Explode"));
         // Two 38-point shells land together every 5 s; the last one finds the cells already free.
         Assert.Equal(new[] { 400, 324, 248, 172, 96, 20, -18 }, healths.OrderByDescending(h => h));
@@ -120,9 +113,9 @@ public class CombatTests
         using Play play = Level(3);
         IActionObject quad = World.world.GetActionObject(World.world.GetObjectIDOnMap(8, 5));
         // The first wave's Quad drives at the Center; the squad beside it fires unordered.
-        Assert.True(WaitFor(play, () => Objects("Quad Ordos").Any(), 110));
+        Assert.True(play.WaitFor(() => Objects("Quad Ordos").Any(), 110));
         IActionObject enemyQuad = Objects("Quad Ordos").Single();
-        Assert.True(WaitFor(play, () => !World.world.IsActionObjectExists(enemyQuad), 40));
+        Assert.True(play.WaitFor(() => !World.world.IsActionObjectExists(enemyQuad), 40));
         Assert.InRange(quad.GetHealth(), 1, ActionObjectInformation.GetHealth("Quad") - 1);
         Assert.Contains("Explosion2", play.Show("Sound"));
     }
@@ -163,14 +156,14 @@ public class CombatTests
         play.Do("fingers 3", "tap 4 -8", "tap 18 -29");
         // The enemy turret's first shells hit the Tank as it comes within range; the player calls it back.
         IActionObject tank = Objects("Tank Atreides").Single();
-        Assert.True(WaitFor(play, () => tank.GetHealth() < 200, 40));
+        Assert.True(play.WaitFor(() => tank.GetHealth() < 200, 40));
         Assert.InRange(tank.GetHealth(), 1, 199);
 
         Point p = tank.GetPosition();
         play.Do("fingers 3", $"tap {p.column} {-p.row}", "tap 20 -20");
         GameObject unit = ((Component)tank).gameObject;
-        Assert.True(WaitFor(play, () => !unit.activeSelf, 15));
-        Assert.True(WaitFor(play, () => unit.activeSelf, 3));
+        Assert.True(play.WaitFor(() => !unit.activeSelf, 15));
+        Assert.True(play.WaitFor(() => unit.activeSelf, 3));
         Assert.Equal(200, tank.GetHealth());
         Assert.Equal(1, Distance(tank, Building("Repair Atreides")));
         play.Show("Sound");
@@ -187,7 +180,7 @@ public class CombatTests
         IActionObject worm = Objects("Worm").Single(), trike = Objects("Trike Atreides").Single();
         var visited = new HashSet<Point>();
         play.Do("fingers 3", "tap 2 -8", "tap 4 -22");
-        Assert.True(WaitFor(play, () => !visited.Add(worm.GetPosition()) && !World.world.IsActionObjectExists(trike), 60));
+        Assert.True(play.WaitFor(() => !visited.Add(worm.GetPosition()) && !World.world.IsActionObjectExists(trike), 60));
         Assert.All(visited, c => Assert.True(World.world.IsDesertAt(c)));
         Assert.Equal(-1, World.world.GetObjectIDOnMap(trike.GetPosition().row, trike.GetPosition().column));
         Assert.Contains("WormEats", play.Show("Sound"));

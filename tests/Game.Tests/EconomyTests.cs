@@ -93,19 +93,19 @@ public class EconomyTests
         BuildWindtrapAndRefinery(play, "30 -3.5", 9, "13 -3.5");
         Assert.NotNull(Own<Refinery>());
         Harverster harvester = null;
-        WaitUntil(play, () => (harvester = Own<Harverster>()) != null && harvester.state == UnitState.Harversting, 20);
+        Assert.True(play.WaitFor(() => (harvester = Own<Harverster>()) != null && harvester.state == UnitState.Harversting, 20));
         Vector3 at = harvester.transform.position;
         play.Do($"tap {at.x} {at.y}", "tap 19 -5");
-        WaitUntil(play, () => harvester.spice > 0, 30);
+        Assert.True(play.WaitFor(() => harvester.spice > 0, 30));
         Assert.Equal((19, -5), ((int)harvester.transform.position.x, (int)harvester.transform.position.y));
         Assert.Equal(600, harvester.spice);
         Assert.Contains("Ground (19, -5) sprite \"Spice low 20\"", play.Show("Ground (19, -5)"));
 
         play.Do("tap 19 -5", "tap 13 -3.5");
-        WaitUntil(play, () => harvester.isInRefinery, 20);
+        Assert.True(play.WaitFor(() => harvester.isInRefinery, 20));
         play.Do("wait 5");
         Assert.InRange(Player.instance.credits, 350, 380);
-        WaitUntil(play, () => Player.instance.credits >= 1000, 150);
+        Assert.True(play.WaitFor(() => Player.instance.credits >= 1000, 150));
         Assert.Contains("plays \"VictoryByTheHouseAtreides\"", play.Do("wait 2"));
         Assert.Matches("Ground \\((1[7-9]|2[0-2]), -[2-8]\\) sprite \"Desert 23\"", play.Show("Desert 23"));
         Assert.True(enemy.credits >= 990 + 600);
@@ -123,7 +123,7 @@ public class EconomyTests
         Assert.Equal((-30, 0, 2), (player.currentPower, player.totallPower, player.buildingCount));
         Refinery refinery = Own<Refinery>();
         int health = refinery.health;
-        WaitUntil(play, () => play.Show("Message Text").Contains("text \"LOW POWER\""), 20);
+        Assert.True(play.WaitFor(() => play.Show("Message Text").Contains("text \"LOW POWER\""), 20));
         Assert.Equal((980, health - 20), (player.center.health, refinery.health));
         play.Do("wait 20");
         Assert.Equal((960, health - 40), (player.center.health, refinery.health));
@@ -178,12 +178,5 @@ public class EconomyTests
         string[] order = { "Concrete2x2 (8, -4.5)", "Windtrap (9, -4.5)", "Refinery (10, -4.5)", "Outpost (8, -5.26)", "SpiceSilo (9, -5.26)", "Vehicle (10, -5.26)" };
         Assert.All(order, button => Assert.Contains(button + " text", screen));
         Assert.DoesNotContain("Starport (", screen);
-    }
-
-    /// <summary>Waits a second at a time until the condition holds, at most the given seconds.</summary>
-    private static void WaitUntil(Play play, System.Func<bool> condition, int seconds)
-    {
-        for (int i = 0; i < seconds && !condition(); i++) play.Host.Run("wait 1");
-        Assert.True(condition());
     }
 }

@@ -41,6 +41,13 @@ public class Play : IDisposable
         return Screen.ToString();
     }
 
+    /// <summary>Runs quarter seconds until the condition holds or the time is up.</summary>
+    public bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.25f) Host.Run("wait 0.25");
+        return condition();
+    }
+
     public static T Find<T>(string objectName = null) where T : Component
     {
         return Engine.Objects.Where(o => objectName == null || o.name == objectName)
