@@ -166,8 +166,9 @@ public class Barracks : MonoBehaviour, IBuilding, IActionObject
 
     public void Damage(int damage, IActionObject aggressor)
     {
-        // Every hit at or below zero health runs the destruction steps again, including the
-        // effects, unregistering and the broadcast.
+        // A building already at or below zero health is waiting out its destroy delay; further hits
+        // are ignored, so the effects, unregistering and the broadcast run once.
+        if (health <= 0) return;
         health -= damage;
         if (health <= 0)
         {
@@ -257,10 +258,23 @@ public class Barracks : MonoBehaviour, IBuilding, IActionObject
         }
     }
 
+    IEnumerator PlaceItemLater(string item)
+    {
+        yield return new WaitForSeconds(1);
+        PlaceItem(item);
+    }
+
     void PlaceItem(string item)
     {
         GameObject itemPrefab = World.world.GetGameObject(item);
         Vector2 freeLocation = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
+        // With no free cell (zero), the finished unit waits a second for one.
+        if (freeLocation == Vector2.zero)
+        {
+            Debug.LogWarning("No free location for:" + GetTag());
+            StartCoroutine(PlaceItemLater(item));
+            return;
+        }
         GameObject unitObject = Instantiate(itemPrefab, new Vector3(freeLocation.x, freeLocation.y, -7f), Quaternion.identity) as GameObject;
         unitObject.transform.parent  = World.world.tr_unitParent;
 

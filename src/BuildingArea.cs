@@ -132,7 +132,7 @@ public class BuildingArea : MonoBehaviour
     IEnumerator WaiteTime()
     {
         timeWaited = false;
-        yield return new WaitForSeconds(0.15f);
+        yield return new WaitForSeconds(0.45f);
         timeWaited = true;
     }
 
@@ -242,8 +242,8 @@ public class BuildingArea : MonoBehaviour
             {                              
                 isNormalClick = true;
 
-                // The timer restarts so a single click is acted on only 0.15 s after the latest
-                // click.
+                // The timer restarts so a single click is acted on only 0.45 s after the latest
+                // click, once a second click can no longer make it a double click.
                 StopCoroutine("WaiteTime"); 
                 StartCoroutine("WaiteTime");
             }

@@ -178,8 +178,8 @@ public static class BuildingRegistrator
     }
 
     /// <summary>
-    /// Wide-area locations are only used when the tight ring is empty. If both are empty,
-    /// Random.Range(0, 0) returns 0 and indexing the empty array throws.
+    /// Wide-area locations are only used when the tight ring is empty. If both are empty, it
+    /// returns Vector2.zero, which callers read as no free location.
     /// </summary>
     public static Vector2 GetRandomFreeLocation(Vector2 buildingCenter, World.Dimensions size)
     {
@@ -188,7 +188,7 @@ public static class BuildingRegistrator
         {
             locations = GetFreeLocations(buildingCenter, size, true);
         }
-        return locations[UnityEngine.Random.Range(0, locations.Length)];
+        return locations.Length > 0 ? locations[UnityEngine.Random.Range(0, locations.Length)] : Vector2.zero;
     }
 
     /// <summary>

@@ -126,7 +126,7 @@ public class Carryall :MonoBehaviour, IActionObject, IMoveable, IUnit {
     public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
         this.fraction = fraction;
         this.fractionIndex = fractionIndex;
-        this.friends.AddRange(friends);
+        if (friends != null) this.friends.AddRange(friends);
     }
 
     //----------------------------------------------------------

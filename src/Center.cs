@@ -160,6 +160,7 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
 	/// <param name="damage">Damage.</param>
 	/// <param name="aggressor">Aggressor.</param>
 	public void Damage(int damage, IActionObject aggressor){
+		if (health <= 0) return;
 		health -= damage;
 		if (health <= 0) {
 			SoundController.instance.PlaySound (SoundsEnum.ExplosionMulti);

@@ -65,7 +65,8 @@ public class CreditsChanger : MonoBehaviour {
                 }
                 else
                 {
-					savedCount = count;
+					// During a refund it is what is still owed, so a new purchase pays back only that.
+					savedCount = IsMoneyBack ? tickCount - count : count;
 				}
 			}else{
 				yield return new WaitForSeconds(5f);

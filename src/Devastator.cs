@@ -140,7 +140,7 @@ public class Devastator : MonoBehaviour, IActionObject, IFireable, IMoveable, IU
 	public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	}
 
 	public int GetAggressorCount() {
@@ -280,6 +280,7 @@ public class Devastator : MonoBehaviour, IActionObject, IFireable, IMoveable, IU
 		target = World.world.GetActionObject(objectId);
 		// The repair bay is remembered only when it belongs to the player; Update hands the unit
 		// to it after arrival.
+		repair = null;
 		if ((target as Repair) != null && World.world.IsTagContainsPlayerName(target.GetTag()))
 			repair = target as Repair;
 

@@ -139,7 +139,7 @@ public class Harverster : MonoBehaviour, IActionObject, IMoveable, IUnit
 	public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	}
 
 	public void SetRefinery(Refinery refinery) {
@@ -209,16 +209,21 @@ public class Harverster : MonoBehaviour, IActionObject, IMoveable, IUnit
 		state = UnitState.Moving;
 		int objectId = World.world.GetObjectIDOnMap(-(int)toPosition.y, (int)toPosition.x);
 		target = World.world.GetActionObject(objectId);
+		repair = null;
 		if ((target as Repair) != null && World.world.IsTagContainsPlayerName(target.GetTag()))
 			repair = target as Repair;
 		// The flag is set for a click on a cell without spice, so that Update does not resume
 		// harvesting automatically after arrival.
 		isPlayerMissClickedSpice = World.world.IsSpiceAt (new Point (-(int)toPosition.y, (int)toPosition.x)) ? false : true;
 		if (target != null) {
-			// Only a refinery whose tag has this harvester's faction and number counts as home.
+			// Only a refinery whose tag has this harvester's faction and number counts as home, and
+			// an own repair building is driven to like home, where Update hands the unit over.
 			// Clicking on any other object cancels the order without moving.
 			if (target.GetTag ().Contains ("Refinery " + TagParser.GetFractionAndNumber (GetTag ()))) {
 				refinery = target as Refinery;
+				isGoHome = true;
+			} else if (repair != null) {
+				refinery = null;
 				isGoHome = true;
 			} else {
 				

@@ -107,10 +107,11 @@ public class HiTech : MonoBehaviour, IBuilding, IActionObject
 
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
-        // A second hit during the delay would again unregister, broadcast and start another
-        // destroy, since nothing guards the dead state.
+        // A second hit during the delay returns above, so the building is unregistered, announced
+        // and destroyed once.
         if (health <= 0)
         {
             SoundController.instance.PlaySound(SoundsEnum.ExplosionMulti);
@@ -177,13 +178,18 @@ public class HiTech : MonoBehaviour, IBuilding, IActionObject
             World.world.GetPlayer(fractionAndNumber).AddUlockedUnit(orderedItem.Split(' ')[1]);
         }
     }
+    private IEnumerator PlaceItemLater(string item)
+    {
+        yield return new WaitForSeconds(1f);
+        PlaceItem(item);
+    }
     private void PlaceItem(string item)
     {
         GameObject item_go = World.world.GetGameObject(item);
         // The spawn point is random and free near the footprint. Vector2.zero means none was
-        // found, and the unit is still placed there after the warning.
+        // found, and the finished unit waits a second for one.
         var pos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
-        if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); }
+        if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); StartCoroutine(PlaceItemLater(item)); return; }
         // z is -7 so the spawned unit draws in front of the map layers.
         var obj = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity) as GameObject;
         obj.transform.parent = World.world.tr_unitParent;

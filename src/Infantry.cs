@@ -140,7 +140,7 @@ public class Infantry : MonoBehaviour, IActionObject, IFireable, IMoveable, IUni
 	public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 
 		for (int i = 0; i < bullets.Length; i++) {
 			// Bullets are also updated here, because SetData can be called after Start.

@@ -201,7 +201,7 @@ public class Launcher : MonoBehaviour, IActionObject, IFireable, IMoveable , IUn
 	
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	
 	}
 	
@@ -402,6 +402,7 @@ public class Launcher : MonoBehaviour, IActionObject, IFireable, IMoveable , IUn
 		
 		// Only a player-owned repair bay is remembered; Update hands the unit over once its path
 		// is empty.
+		repair = null;
 		if((target as Repair != null) && (World.world.IsTagContainsPlayerName(target.GetTag()))) {
 			
 			repair = target as Repair;

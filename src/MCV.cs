@@ -175,7 +175,7 @@ public class MCV : MonoBehaviour, IActionObject, IMoveable , IUnit {
 	
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	
 	}
 	
@@ -277,6 +277,7 @@ public class MCV : MonoBehaviour, IActionObject, IMoveable , IUnit {
 		target = World.world.GetActionObject( ID );
 		
 		// Only a player-owned repair bay is remembered, and it is entered once the path is empty.
+		repair = null;
 		if((target as Repair != null) && (World.world.IsTagContainsPlayerName(target.GetTag()))) {
 			
 			repair = target as Repair;

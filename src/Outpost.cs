@@ -101,6 +101,7 @@ public class Outpost : MonoBehaviour, IBuilding, IActionObject
     /// </summary>
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
         if (health <= 0)

@@ -104,11 +104,11 @@ public class Palace : MonoBehaviour, IBuilding, IActionObject
     }
 
     /// <summary>
-    /// No guard against later hits after death, so a repeat can broadcast destruction twice within
-    /// the one second delay.
+    /// Hits after death, within the one second delay, are ignored, so destruction is broadcast once.
     /// </summary>
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
         if (health <= 0)
@@ -155,13 +155,18 @@ public class Palace : MonoBehaviour, IBuilding, IActionObject
     /// the world.
     /// </summary>
     public void OnCreditsCountingOver() { PlaceItem(orderedItem); }
+    private IEnumerator PlaceItemLater(string item)
+    {
+        yield return new WaitForSeconds(1f);
+        PlaceItem(item);
+    }
     private void PlaceItem(string item)
     {
         GameObject item_go = World.world.GetGameObject(item);
-        // The free location is searched around the 3x3 footprint, and zero is only logged while
-        // placement still goes ahead.
+        // The free location is searched around the 3x3 footprint; at zero none was found, and the
+        // finished unit waits a second for one.
         var pos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
-        if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); }
+        if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); StartCoroutine(PlaceItemLater(item)); return; }
         var obj = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity) as GameObject;
         obj.transform.parent = World.world.tr_unitParent;
         var action_object = obj.GetComponent<IActionObject>();

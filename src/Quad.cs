@@ -197,7 +197,7 @@ public class Quad : MonoBehaviour, IActionObject, IFireable, IMoveable , IUnit {
 	
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 		
 		// Rebinds the bullets right away, so allegiance changes made after Start still reach them.
 		for(int s = 0; s < bullets.Length; s++) {
@@ -401,6 +401,7 @@ public class Quad : MonoBehaviour, IActionObject, IFireable, IMoveable , IUnit {
 		int ID = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
 		target = World.world.GetActionObject( ID );
 		
+		repair = null;
 		if((target as Repair != null) && (World.world.IsTagContainsPlayerName(target.GetTag()))) {
 			
 			repair = target as Repair;

@@ -185,6 +185,7 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
     {      
         this.fraction = fraction;
         this.fractionIndex = fractionIndex;
+        if (friends != null) this.friends.AddRange(friends);
 
         health = BuildingRegistrator.GetHealthRelevantConcrete(tr_trans.position, size, this);
     }
@@ -218,6 +219,7 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
 
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
         if (health <= 0)
@@ -422,6 +424,7 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
 
             StopCoroutine("FireEn");
             BulletController.Stop(cannonBullets);
+            BulletController.Stop(rocketBullets);
         }
 
         SetAggressor(target);

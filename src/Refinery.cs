@@ -75,7 +75,10 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
         yield return new WaitForSeconds(5);
 
         GameObject goHarverster = World.world.GetGameObject("Harverster");
-        Vector2 freeLocation = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
+        Vector2 freeLocation;
+        // With no free cell around (zero), the harvester waits a second for one.
+        while ((freeLocation = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size)) == Vector2.zero)
+            yield return new WaitForSeconds(1);
 
         GameObject go = (GameObject)Instantiate(goHarverster, new Vector3(freeLocation.x, freeLocation.y, -7), Quaternion.identity);
         go.transform.parent = World.world.tr_unitParent;
@@ -88,7 +91,9 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
 
         Messenger.Broadcast<IActionObject>("On IAction Object Created", ao);
         StopCoroutine("CreateHarversterEn");
-        // The watcher starts only once a harvester exists.
+        // The watcher starts only once a harvester exists; an earlier one that asked for this
+        // harvester stops, so one watcher runs.
+        StopCoroutine("CheckHarversterEn");
         StartCoroutine("CheckHarversterEn");
     }
 
@@ -220,6 +225,7 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
 
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
         if (health <= 0)
@@ -297,7 +303,10 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
         // Unloading takes 0.05 s per spice unit, so 600 spice takes 30 s.
         yield return new WaitForSeconds(harvester.spice * .05f);
 
-        Vector2 freePos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
+        Vector2 freePos;
+        // The unloaded harvester stays inside until a cell around is free.
+        while ((freePos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size)) == Vector2.zero)
+            yield return new WaitForSeconds(1);
         harvester.tr_trans.position = new Vector3(freePos.x, freePos.y, -5);
         harvester.HasUploaded();
         

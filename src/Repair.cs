@@ -151,6 +151,7 @@ public class Repair : MonoBehaviour, IBuilding, IActionObject
 
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
         if (health <= 0)
@@ -158,6 +159,8 @@ public class Repair : MonoBehaviour, IBuilding, IActionObject
             SoundController.instance.PlaySound(SoundsEnum.ExplosionMulti);
             AnimationPool.instance.ShowAnimation(Animations.ExplodeBuilding, tr_trans.position);
             BuildingRegistrator.UnRegistrate(ID, tr_trans.position, size, this);
+            // A unit held inside comes out unrepaired.
+            DeployUnit(repairUnit);
 
             Messenger.Broadcast<IActionObject>("On IAction Object Destroyed", this);
             StartCoroutine("DestroyAfter");
@@ -262,6 +265,12 @@ public class Repair : MonoBehaviour, IBuilding, IActionObject
         }        
     }
 
+    IEnumerator DeployUnitLater(IActionObject unit)
+    {
+        yield return new WaitForSeconds(1f);
+        DeployUnit(unit);
+    }
+
     void DeployUnit(IActionObject unit)
     {
         // Does nothing unless a unit is held, so a repeated call after release is a no-op.
@@ -271,19 +280,28 @@ public class Repair : MonoBehaviour, IBuilding, IActionObject
             GameObject goUnit = (unit as MonoBehaviour).gameObject;
             Transform trUnit = goUnit.transform;
 
-            // A zero vector is treated as "no free cell". It is only logged, and the unit is still
-            // placed there.
-            if (pos == Vector2.zero)Debug.LogWarning("No free location for:" + GetTag());
+            // A zero vector is treated as "no free cell": the unit stays inside, and release is tried
+            // again a second later.
+            if (pos == Vector2.zero)
+            {
+                Debug.LogWarning("No free location for:" + GetTag());
+                StartCoroutine(DeployUnitLater(unit));
+                return;
+            }
             
             trUnit.position = new Vector3(pos.x, pos.y, trUnit.position.z);
             // The unit is re-registered on the map using the same (-y, x) mapping as GetPosition.
             World.world.SetObjectIDToMap(unit.GetID(), -(int)pos.y, (int)pos.x, unit);
             
             goUnit.SetActive(true);
-            // Hiding the unit stopped its AI coroutine, so it is started again.
+            // Hiding the unit stopped its AI coroutine (a harvester's busy-refinery check), so it is
+            // started again.
             if (unit.GetFireable() != null) (unit as MonoBehaviour).StartCoroutine("UpdateAIEn");
+            else if (unit is Harverster) (unit as MonoBehaviour).StartCoroutine("CheckStopedHarverster");
             creditsChanger.OnItemPlaced();
             isBusy = false;
+            // Released, so a later count can no longer give it full health.
+            repairUnit = null;
         }
     }
     

@@ -147,7 +147,7 @@ public class SiegeTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	public void SetData (FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange (friends);
+		if (friends != null) this.friends.AddRange (friends);
 	}
 	/** Кто конкретно тебе мешает двигаться. */
 	public int GetAggressorCount () {
@@ -273,6 +273,7 @@ public class SiegeTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 		int id = World.world.GetObjectIDOnMap ((int) -toPosition.y, (int) toPosition.x);
 		target = World.world.GetActionObject (id);
 		//		Repair...
+		repair = null;
 		if (target as Repair != null && World.world.IsTagContainsPlayerName (target.GetTag())) {
 			repair = target as Repair;
 		}

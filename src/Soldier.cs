@@ -163,7 +163,7 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 	public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	}
 	
 	public int GetAggressorCount() {

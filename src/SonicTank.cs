@@ -146,7 +146,7 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	}
 	
 	public int GetAggressorCount() {
@@ -291,6 +291,7 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 
 		// Only the player's own Repair is remembered. It is handed the tank once the tank arrives
 		// and is idle, as Update checks.
+		repair = null;
 		if (target as Repair != null && World.world.IsTagContainsPlayerName(target.GetTag()))
 			repair = target as Repair;
 

@@ -152,6 +152,7 @@ public class SpiceSilo : MonoBehaviour, IBuilding, IActionObject
 
     public void Damage(int damage, IActionObject aggressor)
     {
+        if (health <= 0) return;
         health -= damage;
 
         if (health <= 0)

@@ -111,6 +111,7 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 
 	public void Damage(int damage, IActionObject aggressor)
 	{
+		if(health <= 0) return;
 		health -= damage;
 		// The building is unregistered and the destroy event is broadcast at once, and the
 		// GameObject is removed one second later so the explosion can play.
@@ -178,14 +179,22 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 			World.world.GetPlayer(TagParser.GetFractionAndNumber(GetTag())).AddUlockedUnit(orderedItem.Split(' ')[1]);
 	}
 
+	private System.Collections.IEnumerator PlaceItemLater(string item){
+
+		yield return new WaitForSeconds(1f);
+		PlaceItem(item);
+	}
+
 	private void PlaceItem(string item)
 	{
 		GameObject gameObject = World.world.GetGameObject(item);
 		Vector2 freePlace = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
-		// A zero vector means no free cell was found, but the unit is still spawned at the world
-		// origin.
-		if(freePlace == Vector2.zero)
+		// A zero vector means no free cell was found; the finished unit waits a second for one.
+		if(freePlace == Vector2.zero){
 			Debug.LogWarning("No free location for:" + GetTag());
+			StartCoroutine(PlaceItemLater(item));
+			return;
+		}
 
 		// A z of -7 draws the unit in front of the map layer.
 		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity) as GameObject;

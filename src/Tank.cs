@@ -145,7 +145,7 @@ public class Tank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit {
 	public void SetData(World.FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange(friends);
+		if (friends != null) this.friends.AddRange(friends);
 	}
 	
 	public int GetAggressorCount() {
@@ -285,6 +285,7 @@ public class Tank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit {
 
 		// The Repair is stored only if it belongs to the player. It is used by Update once the
 		// tank stops.
+		repair = null;
 		if (target as Repair != null && World.world.IsTagContainsPlayerName(target.GetTag()))
 			repair = target as Repair;
 

@@ -163,7 +163,7 @@ public class Trike : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
     {
         this.fraction = fraction;
         this.fractionIndex = fractionIndex;
-        this.friends.AddRange(friends);
+        if (friends != null) this.friends.AddRange(friends);
     }
 
     public int GetAggressorCount()
@@ -333,6 +333,7 @@ public class Trike : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 
         // Only the player's own repair site is remembered; it hands over the trike once the trike
         // has arrived.
+        repair = null;
         if (target as Repair != null && World.world.IsTagContainsPlayerName(target.GetTag()))
         {
             repair = target as Repair;

@@ -116,6 +116,7 @@ public class Turret : MonoBehaviour, IActionObject, IBuilding , IFireable, IMove
         
         this.fraction = fraction;
         this.fractionIndex = fractionIndex;
+        if (friends != null) this.friends.AddRange(friends);
     }
 
     public int GetAggressorCount() { return aggressorCount; }
@@ -143,6 +144,7 @@ public class Turret : MonoBehaviour, IActionObject, IBuilding , IFireable, IMove
 
 	public void Damage(int damage, IActionObject aggressor)
 	{
+		if(health <= 0) return;
 		health -= damage;
 		if(health <= 0){
 			SoundController.instance.PlaySound(SoundsEnum.ExplosionMulti);

@@ -108,6 +108,7 @@ public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 
 	public void Damage(int damage, IActionObject aggressor)
 	{
+		if(health <= 0) return;
 		health -= damage;
 		// Unregistering and the destroy broadcast happen right away, and the object is destroyed
 		// one second later.
@@ -184,14 +185,23 @@ public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 		}
 	}
 
+	private IEnumerator PlaceItemLater(string item){
+
+		yield return new WaitForSeconds(1f);
+		PlaceItem(item);
+	}
+
 	private void PlaceItem(string item)
 	{
 		GameObject gameObject = World.world.GetGameObject(item);
 		Vector2 freePlace = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
-		// If no free cell is found, the result is zero, and the unit then spawns at the origin
-		// after this warning.
-		if(freePlace == Vector2.zero)
+		// If no free cell is found, the result is zero, and the finished unit waits a second for
+		// one.
+		if(freePlace == Vector2.zero){
 			Debug.LogWarning("No free location for:" + GetTag());
+			StartCoroutine(PlaceItemLater(item));
+			return;
+		}
 
 		// A z of -7 keeps units drawn in front of the map.
 		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity) as GameObject;

@@ -100,6 +100,7 @@ public class Wall : MonoBehaviour, IActionObject, IBuilding
 	
 	public void Damage(int damage, IActionObject aggressor)
 	{
+		if(health <= 0) return;
 		health -= damage;
 		// Unlike the other buildings, no sound or explosion animation plays here.
 		if(health <= 0){

@@ -104,6 +104,7 @@ public class Windtrap : MonoBehaviour, IActionObject, IBuilding
 
     public void Damage(int damage, IActionObject aggressor)
     {
+        if(health <= 0) return;
         health -= damage;
         // The building is unregistered and announced as destroyed immediately, and the GameObject
         // waits one second for the explosion animation.

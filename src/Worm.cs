@@ -137,7 +137,7 @@ public class Worm : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
     {
         this.fraction = fraction;
         this.fractionIndex = fractionIndex;
-        this.friends.AddRange(friends);
+        if (friends != null) this.friends.AddRange(friends);
     }
 
     public int GetAggressorCount()

@@ -90,13 +90,18 @@ public class CombatRulesTests
     }
 
     [Fact]
-    public void FreeCellsBesideAFactoryArePassableAndOutsideItsFootprint()
+    public void FreeCellsBesideAFactoryArePassableAndOutsideItsFootprintAndWithNoneTheLocationIsZero()
     {
         using Play play = Level(1);
         Build("Atreides", "Barracks", 2.5f, -6.5f); // rows 6-7, columns 2-3; the squad's first row is row 8, the Center at (5, 4)
         play.Do("wait 0.1");
         Vector2[] free = BuildingRegistrator.GetFreeLocations(new Vector2(2.5f, -6.5f), World.Dimensions._2x2_, false);
         Assert.Equal(new[] { (1, 5), (2, 5), (3, 5), (1, 6), (4, 6), (1, 7), (4, 7), (1, 8) }, free.Select(v => ((int)v.x, -(int)v.y)));
+
+        // Every cell round a 1x1 taken: zero, which the factories read as no free location.
+        IActionObject barracks = Building("Barracks Atreides");
+        foreach (Vector2 d in World.Directions2D.Array) World.world.SetObjectIDToMap(barracks.GetID(), 20 - (int)d.y, 5 + (int)d.x, barracks);
+        Assert.Equal(Vector2.zero, BuildingRegistrator.GetRandomFreeLocation(new Vector2(5, -20), World.Dimensions._1x1_));
     }
 
     [Fact]

@@ -174,6 +174,37 @@ public class CombatTests
     }
 
     [Fact]
+    public void RepairTakesAHarvesterForgetsARedirectedOrderAndLetsItsUnitOutWhenDestroyed()
+    {
+        using Play play = Level(1);
+        Build("Atreides", "Repair", 8, -11.5f);
+        Build("Atreides", "Refinery", 8, -3.5f);
+        Assert.True(play.WaitFor(() => Objects("Harverster Atreides").Any(), 8));
+        IActionObject harvester = Objects("Harverster Atreides").Single(), trike = Objects("Trike Atreides").Single();
+        GameObject harvesterObject = ((Component)harvester).gameObject, trikeObject = ((Component)trike).gameObject;
+        harvester.SetHealth(100);
+        Point p = harvester.GetPosition();
+        play.Do("fingers 3", $"tap {p.column} {-p.row}", "tap 8 -11");
+        Assert.True(play.WaitFor(() => !harvesterObject.activeSelf, 20));
+        Assert.True(play.WaitFor(() => harvesterObject.activeSelf, 3));
+        Assert.Equal(150, harvester.GetHealth());
+
+        // Sent to the repair, then elsewhere: it stays where it was sent.
+        trike.SetHealth(50);
+        play.Do("fingers 3", "tap 2 -8", "tap 8 -11", "wait 0.5", "tap 6 -10", "wait 10");
+        Assert.Equal(new Point(10, 6), trike.GetPosition());
+        Assert.True(trikeObject.activeSelf);
+
+        // A repair destroyed while it holds a unit lets it out, unrepaired.
+        play.Do("fingers 3", "tap 6 -10", "tap 8 -11");
+        Assert.True(play.WaitFor(() => !trikeObject.activeSelf, 10));
+        play.Do("tap 8 -11", "key Delete");
+        Assert.True(play.WaitFor(() => trikeObject.activeSelf, 2));
+        Assert.Equal(50, trike.GetHealth());
+        Assert.Equal(trike.GetID(), World.world.GetObjectIDOnMap(trike.GetPosition().row, trike.GetPosition().column));
+    }
+
+    [Fact]
     public void WormWandersTheSandAndEatsAUnitThatStopsOnSandNearIt()
     {
         using Play play = Level(1);

@@ -66,6 +66,15 @@ public class EconomyRulesTests
         play.Do("wait 9");
         Assert.Equal(85, owner.credits);
         Assert.False(refinery.IsDoingTask());
+
+        // A purchase while a refund runs pays back only what the refund still owed.
+        changer.Down(100);
+        play.Do("wait 2");
+        refinery.StopTask();
+        play.Do("wait 0.5");
+        changer.Down(20);
+        play.Do("wait 10");
+        Assert.Equal(65, owner.credits);
     }
 
     [Fact]

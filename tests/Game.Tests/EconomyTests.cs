@@ -40,8 +40,9 @@ public class EconomyTests
         Assert.Contains("Concrete2x2 (8, -4.5) text", screen);
         Assert.Contains("Windtrap (9, -4.5) text", screen);
         Assert.DoesNotContain("Refinery (10, -4.5)", screen);
-        Build(play, "Concrete2x2", "1.5", "0 0", 1, "2.5 -2.5");
-        screen = play.Do("wait 1");
+        play.Do("press Concrete2x2", "press Concrete2x2", "wait 1.5", "click 0 0", "wait 1.5");
+        // Two clicks 0.3 s apart, off the middle of the area, are a double click, not a step.
+        screen = play.Do("click 3 -3", "wait 0.3", "click 3 -3", "wait 1");
         Assert.Equal(4, screen.Split('\n').Count(l => l.StartsWith("Concrete (")));
         Assert.Contains("Credits Count (14, -0.5) text \"975\"", screen);
 
@@ -51,7 +52,7 @@ public class EconomyTests
         Assert.Contains("Area Cell (4, -4) sprite \"Build area red\"", screen);
         Assert.Matches("Sound .* audio sounds .*InvalidSelect", screen);
         Assert.Null(Own<Windtrap>());
-        play.Do("wait 1", "click 0 0", "wait 1", "dclick 2.5 -2.5", "wait 10");
+        play.Do("wait 1", "click 0 0", "wait 1.5", "dclick 2.5 -2.5", "wait 10");
         Player player = Player.instance;
         Assert.Equal(400, Own<Windtrap>().health);
         Assert.Equal(Own<Windtrap>().GetID(), World.world.GetObjectIDOnMap(3, 3));
