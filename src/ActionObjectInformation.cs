@@ -168,6 +168,10 @@ public static class ActionObjectInformation
             {"MCV", 1f},
             {"Harverster", 1f},
             {"Trike", 1f},
+            {"Deviator", 1f},
+            {"Free Men", 1f},
+            {"Saboteur", 1f},
+            {"Death Heand", 1f},
 
             {"Concrete2x2", 2f},
             {"Windtrap", 6},
@@ -194,6 +198,8 @@ public static class ActionObjectInformation
     private static Dictionary<string, string> smallAndBigIconNames = new Dictionary<string, string>()
         {
             {"Saboteur", "Saboteur icon" + "(*)" + "saboteur"},
+            {"Free Men", "Free men icon" + "(*)" + "free_men"},
+            {"Death Heand", "Death hand icon" + "(*)" + "death_hand"},
             {"Soldier", "Soldier icon" + "(*)" + "soldier"},
             {"Infantry", "Infantry icon" + "(*)" + "infantry"},
             {"Trooper", "Trooper icon" + "(*)" + "trooper"},

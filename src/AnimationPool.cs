@@ -147,9 +147,9 @@ public class AnimationPool : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Alpha1))
+        if (Input.GetKeyDown(KeyCode.Alpha1) && unitExplodes.Count > 0)
         {
-            // Throws if no unit explosion has been created yet.
+            // Replays the first unit explosion, once one has been created.
             unitExplodes[0].Play();
         }  
     }

@@ -87,7 +87,7 @@ public class EndGame : MonoBehaviour
 		
 		if (World.world.isDebug)
 		{
-			if(Input.GetKeyDown(KeyCode.X) || Input.touchCount == 5)
+			if(Input.GetKeyDown(KeyCode.X) || (Input.touchCount == 5 && Input.GetTouch(0).phase == TouchPhase.Began))
 			{
 				PerformEnd(true);
 				// Returning keeps a defeat from being triggered in the same frame as the victory.
@@ -98,7 +98,7 @@ public class EndGame : MonoBehaviour
 		{
 			// Debug shortcut: Z or six touches ends the match as a defeat; X or five touches above
 			// ends it as a victory.
-			if(Input.GetKeyDown(KeyCode.Z) || Input.touchCount == 6)
+			if(Input.GetKeyDown(KeyCode.Z) || (Input.touchCount == 6 && Input.GetTouch(0).phase == TouchPhase.Began))
 			{
 				PerformEnd(false);
 			}

@@ -23,7 +23,7 @@ public static class EnemyUnitOrderMaker
 		int vehiclesAmount = levelInforation.amountOfVehiclesForEnemy;
 
 		// diversityOfAttack is a percentage; with that probability the wave has one vehicle fewer.
-		if(diversityOfAttack > 0 && (Random.value * 100) <= diversityOfAttack)
+		if(diversityOfAttack > 0 && (Random.value * 100) <= diversityOfAttack && vehiclesAmount > 0)
 		{
 			vehiclesAmount--;
 		}

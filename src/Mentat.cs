@@ -212,7 +212,8 @@ public class Mentat : MonoBehaviour {
                 tm_text.Commit();
             }
 
-            yield return new WaitForSeconds(duration);
+            // A skip zeroes duration, which ends this wait on the next frame.
+            for (float waitUntil = Time.time + duration; Time.time < waitUntil && duration > 0;) yield return null;
         }
 
         Debug.Log("Animation Stop");
@@ -305,7 +306,8 @@ public class Mentat : MonoBehaviour {
         }
         else if (Input.anyKeyDown || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
-            // Jumps the shared sequence to the next phrase. duration is reset alongside it.
+            // Jumps the shared sequence to the next phrase; zeroing duration ends the current
+            // frame's wait.
             MentatAnimationSeqences.GoToNextFrase();
 
             duration = 0;

@@ -125,6 +125,7 @@ public class Mover : MonoBehaviour {
         }
         
         path.Clear();
+        FreeBusyPosition();
         lastPosition = underControll.GetPosition();
 
        RotateTo(rotateTo, isFire);
@@ -210,7 +211,7 @@ public class Mover : MonoBehaviour {
                 yield return 0f;
                 if ( Mathf.Abs(savedAngle) >= Mathf.Abs(maxAngle)) {
 
-                    tr_trans.rotation = Quaternion.LookRotation(tr_trans.forward, World.Directions2D.MakeVector2OneOne(rotateTo));
+                    tr_trans.rotation = Quaternion.LookRotation(tr_trans.forward, rotateTo);
                     break;
                 }
             } 

@@ -29,6 +29,7 @@ public class MusicController : MonoBehaviour {
 	public void PLay(MusicEnum m)
 	{
 		// The enum value is used as the index, so the clip array order must match MusicEnum.
+		audioSource.loop = false;
 		audioSource.clip = music[(int)m];
 		audioSource.Play();
 		

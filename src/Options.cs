@@ -192,13 +192,13 @@ public class Options : MonoBehaviour {
 			
 			// Size comes from two marker transforms turned into screen points. GUI space has y
 			// pointing down while WorldToScreenPoint has y pointing up, so the rect's top edge is
-			// the converted left-up point as given.
+			// the left-up point's y measured from the top of the screen.
 			float width = Mathf.Abs(Mathf.Abs(fieldPosition1.x) - Mathf.Abs(fieldPosition2.x));
 			float height = Mathf.Abs(Mathf.Abs(fieldPosition1.y) - Mathf.Abs(fieldPosition2.y));
 			
 			// At most 20 characters are kept, in upper case, so codes are matched without regard
 			// to case.
-			password = GUI.TextField(	new Rect(fieldPosition1.x, fieldPosition1.y, width, height), 
+			password = GUI.TextField(	new Rect(fieldPosition1.x, Screen.height - fieldPosition1.y, width, height), 
 										password, 
 										20).ToUpper();
 		}

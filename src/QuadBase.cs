@@ -12,6 +12,13 @@ public class QuadBase : UnitAbstract {
         aiBehavior = quad.aiBehavior;
     }
 
+    public QuadBase(IActionObject quad, AIBehaviorAbstract aiBehavior) {
+
+        actionUnit = quad;
+        health = quad.GetHealth();
+        this.aiBehavior = aiBehavior;
+    }
+
     // Sets the sprite of quad
     public override int SetSprite(tk2dSprite sprite, World.FractionsEnum fraction) {
 

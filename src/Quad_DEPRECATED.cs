@@ -29,6 +29,7 @@ public class Quad_DEPRECATED : MonoBehaviour, IActionObject, IMoveable, IUnit {
 	public AIBehaviorAbstract aiBehavior;
 
 	private int ID;
+	private Coroutine fireEn;
 
 	void Awake () {
 		// The hash code is used as the unit's ID in the world registry and on the map, so it must
@@ -38,6 +39,7 @@ public class Quad_DEPRECATED : MonoBehaviour, IActionObject, IMoveable, IUnit {
 
 	// Use this for initialization
 	void Start () {
+		quadBase = new QuadBase(this, aiBehavior);
 		sprite.spriteId = quadBase.SetSprite(sprite, fraction);
 		World.world.SetObject(ID, this);
 		// Map rows grow downward while world y grows upward, so the row is the negated y; a unit
@@ -98,7 +100,7 @@ public class Quad_DEPRECATED : MonoBehaviour, IActionObject, IMoveable, IUnit {
 	public void SetData (FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange (friends);
+		if (friends != null) this.friends.AddRange (friends);
 		for (int i = 0; i < bullets.Length; i++) {
 			bullets[i].SetData(fraction, fractionIndex, damage, this, friends);
 		}
@@ -116,7 +118,9 @@ public class Quad_DEPRECATED : MonoBehaviour, IActionObject, IMoveable, IUnit {
 	}
 	public void Fire (Vector2 position) {
 		Debug.Log("Fire");
-		StartCoroutine (FireEn(position));
+		// The volley at an earlier target stops before the new one starts.
+		if (fireEn != null) StopCoroutine (fireEn);
+		fireEn = StartCoroutine (FireEn(position));
 	}
 	/// <summary>
 	/// Fires each bullet in turn, half a second apart, and repeats until the target is gone from

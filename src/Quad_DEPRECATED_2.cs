@@ -46,6 +46,8 @@ public class Quad_DEPRECATED_2 : MonoBehaviour, IActionObject, IFireable, IMovea
 	
 	// Use this for initialization
 	void Start () {
+		aiBehavior = AIBehaviorAbstract.GetBehavior(aiBehaviorMode, this, fireDistation, fireDistation);
+		quadBase = new QuadBase(this, aiBehavior);
 		sprite.spriteId = quadBase.SetSprite(sprite, fraction);
 		World.world.SetObject(ID, this);
 		World.world.SetObjectIDToMap(ID, -(int) (tr_trans.position.y), (int) tr_trans.position.x, this);
@@ -107,7 +109,7 @@ public class Quad_DEPRECATED_2 : MonoBehaviour, IActionObject, IFireable, IMovea
 	public void SetData (FractionsEnum fraction, int fractionIndex, string[] friends) {
 		this.fraction = fraction;
 		this.fractionIndex = fractionIndex;
-		this.friends.AddRange (friends);
+		if (friends != null) this.friends.AddRange (friends);
 		for (int i = 0; i < bullets.Length; i++) {
 			bullets[i].SetData(fraction, fractionIndex, damage, this, friends);
 		}

@@ -9,9 +9,8 @@ public class SpriteRotator {
 	{
 		switch (direction)
 		{
-			// Up is left unchanged and is not reset to identity, so a sprite that was rotated
-			// keeps its old heading.
 			case World.Directions2DEnum.Up:
+				trans.rotation = Quaternion.identity;
 				break;
 				
 			case World.Directions2DEnum.Down:

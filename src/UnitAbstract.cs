@@ -184,12 +184,12 @@ public abstract class UnitAbstract {
         // Walking onto another unit makes that move an attack on it.
         if(target != null && target.GetUnit() != null) {
 			isGoToAggressor = true;
-			aggressor = inTarget;
-			outAggressor = inTarget;
+			aggressor = target;
+			outAggressor = target;
         }
 
-        if(isGoToAggressor && inAggressor != null) {
-			finalTarget = outTarget = inTarget;
+        if(isGoToAggressor && aggressor != null) {
+			finalTarget = outTarget = aggressor;
         }
 
         if(actionUnit.GetTag().Contains("Harkonnen")) {

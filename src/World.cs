@@ -80,7 +80,7 @@ public class World : MonoBehaviour
         public static readonly Vector2 STOP = Vector2.zero;
 
         public static readonly Vector2[] Array = new Vector2[] { UP, DOWN, RIGHT, LEFT, UP_RIGHT, DOWN_RIGHT, DOWN_LEFT, UP_LEFT};
-        public static readonly List<Vector2> arrayOrdered = new List<Vector2>() { UP, UP_RIGHT, RIGHT, DOWN_RIGHT, DOWN_LEFT, DOWN_LEFT, LEFT, UP_LEFT };
+        public static readonly List<Vector2> arrayOrdered = new List<Vector2>() { UP, UP_RIGHT, RIGHT, DOWN_RIGHT, DOWN, DOWN_LEFT, LEFT, UP_LEFT };
         public static readonly Dictionary<Vector2, Vector2> clockWise = new Dictionary<Vector2, Vector2>() { { UP, UP_RIGHT }, { UP_RIGHT, RIGHT }, { RIGHT, DOWN_RIGHT },
                                                                                                             { DOWN_RIGHT, DOWN }, { DOWN, DOWN_LEFT }, { DOWN_LEFT, LEFT }, { LEFT, UP_LEFT }, {UP_LEFT, UP}};
         public static readonly Dictionary<Vector2, Vector2> antiClockWise = new Dictionary<Vector2, Vector2>() { { UP, UP_LEFT }, { UP_LEFT, LEFT }, { LEFT, DOWN_LEFT },
@@ -251,14 +251,14 @@ public class World : MonoBehaviour
         Width = levelInfo.Width;
         Height = levelInfo.Height;
 
-        map = new MapItem[Width, Height];
+        map = new MapItem[Height, Width];
         mapItemTypes = new MapItemTypes();
 
         // Grid cells are addressed [row, column]. On screen, row r sits at world y = -r, which is
         // why lookups elsewhere use (-y, x).
         for (int i = 0; i < groundMap.Length; i++)
         {
-            int row = i / Height;
+            int row = i / Width;
             int column = i % Width;
 
 			GroundItemEnum groundType = mapItemTypes.GetGroundType(groundMap[i]);
@@ -992,6 +992,8 @@ public class World : MonoBehaviour
             var vector3 = GameCamera.instance.cam_camera.ScreenCamera.ScreenToWorldPoint(Input.mousePosition);
             Vector2 roundedPos = new Vector2 (Mathf.Round(vector3.x), Mathf.Round(vector3.y));
             var point = new Point(-(int)roundedPos.y, (int)roundedPos.x);
+            point.row = Mathf.Clamp(point.row, 0, Height - 1);
+            point.column = Mathf.Clamp(point.column, 0, Width - 1);
 
             var actionObject = GetActionObject(map[point.row, point.column].objectID);
 

@@ -161,6 +161,12 @@ namespace UnityEngine
             routines.RemoveAll(r => r.done);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            foreach (Routine r in routines) if (r.handle == routine) r.done = true;
+            routines.RemoveAll(r => r.done);
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Routine r in routines) r.done = true;

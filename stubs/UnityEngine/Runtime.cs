@@ -149,6 +149,11 @@ namespace UnityEngine
         }
     }
 
+    public static class Screen
+    {
+        public static int height { get { return (int)Camera.ScreenHeight; } }
+    }
+
     public static class GUI
     {
         /// <summary>Text typed at the host into the focused field; taken by the next TextField.</summary>
