@@ -100,7 +100,6 @@ public class Selector : MonoBehaviour
         // Both markers are hidden first so the blink coroutine picks whichever one is shown below.
         go_unitSelection.SetActive(false);
         go_buildingSelections.SetActive(false);
-        StopCoroutine("BlinkSelectorEn");
 
         tr_target = targetObject.GetTransform();
         tr_trans.position = new Vector3(tr_target.position.x, tr_target.position.y, tr_trans.position.z);
@@ -147,6 +146,11 @@ public class Selector : MonoBehaviour
 
             StopCoroutine("BlinkSelectorEn");
             StartCoroutine("BlinkSelectorEn");
+        }
+        else
+        {
+            // Neither marker shows, so no blinker may toggle one back on.
+            StopCoroutine("BlinkSelectorEn");
         }
     }
 
