@@ -160,7 +160,7 @@ public class Barracks : MonoBehaviour, IBuilding, IActionObject
 
     IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
         Destroy(this.gameObject);
     }
 

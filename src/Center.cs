@@ -149,7 +149,7 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
 
     IEnumerator DestroyAfter(){
 		Destroy (buildingArea);
-		yield return new WaitForSeconds (1f);
+		yield return new WaitForSeconds (World.DESTROY_AFTER);
 		Destroy (gameObject);
 	}
 	

@@ -318,7 +318,7 @@ public class Devastator : MonoBehaviour, IActionObject, IFireable, IMoveable, IU
 	}
 
 	IEnumerator UpdateAIEn() {
-		YieldInstruction wait = new WaitForSeconds (2);
+		YieldInstruction wait = new WaitForSeconds (AIBehaviorAbstract.UPDATE_AI_TIME);
 		while (true) {
 
 			if (path.Count == 0 && !isPathRequested)

@@ -100,7 +100,7 @@ public class HiTech : MonoBehaviour, IBuilding, IActionObject
     /// </summary>
     private IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
 
         Destroy(gameObject);
     }

@@ -302,7 +302,7 @@ public class Infantry : MonoBehaviour, IActionObject, IFireable, IMoveable, IUni
 	}
 
 	IEnumerator UpdateAIEn() {
-		YieldInstruction wait = new WaitForSeconds (2);
+		YieldInstruction wait = new WaitForSeconds (AIBehaviorAbstract.UPDATE_AI_TIME);
 		while (true) {
 			
 			if (path.Count == 0 && !isPathRequested)

@@ -458,7 +458,7 @@ public class Launcher : MonoBehaviour, IActionObject, IFireable, IMoveable , IUn
 	/// the per-frame check in Update when the AI coroutine is enabled.
 	/// </summary>
 	private IEnumerator UpdateAIEn() {
-        WaitForSeconds wait = new WaitForSeconds(2);
+        WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 
         while (true) {
 			

@@ -90,7 +90,7 @@ public class Outpost : MonoBehaviour, IBuilding, IActionObject
 
     private IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
 
         Destroy(gameObject);
     }

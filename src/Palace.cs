@@ -98,7 +98,7 @@ public class Palace : MonoBehaviour, IBuilding, IActionObject
 
     private IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
 
         Destroy(gameObject);
     }

@@ -457,7 +457,7 @@ public class Quad : MonoBehaviour, IActionObject, IFireable, IMoveable , IUnit {
 	/// Re-checks the aggressor every 2 seconds, only while the unit is not moving.
 	/// </summary>
 	private IEnumerator UpdateAIEn() {
-        WaitForSeconds wait = new WaitForSeconds(2);
+        WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 
         while (true) {
 			

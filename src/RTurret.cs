@@ -211,7 +211,7 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
 
     IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
         // Cells and the destroyed event are handled at once in Damage. Only the GameObject removal
         // waits one second.
         Object.Destroy(gameObject);
@@ -451,7 +451,7 @@ public class RTurret : MonoBehaviour, IBuilding, IActionObject, IFireable, IMove
     IEnumerator UpdateAIEn()
     {
         // A single wait object is reused for every 2 s tick.
-        WaitForSeconds wait = new WaitForSeconds(2);
+        WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 
         while (true)
         {

@@ -217,7 +217,7 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
 
     IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
         // A harvester still inside when the building is destroyed is destroyed with it.
         if (isBusy)Destroy(takenHarverster.gameObject);       
         Destroy(gameObject);

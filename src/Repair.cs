@@ -145,7 +145,7 @@ public class Repair : MonoBehaviour, IBuilding, IActionObject
 
     IEnumerator DestroyAfter()
     {
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
         Destroy(gameObject);
     }
 

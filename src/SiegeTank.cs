@@ -306,7 +306,7 @@ public class SiegeTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	}
 	/** AI. */
 	IEnumerator UpdateAIEn () {
-		WaitForSeconds wait = new WaitForSeconds (2f);
+		WaitForSeconds wait = new WaitForSeconds (AIBehaviorAbstract.UPDATE_AI_TIME);
 		while (true) {
 			// Если юнит ничего не делает...
 			if (path.Count == 0 && !isPathRequested) {

@@ -357,7 +357,7 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 	* After move next work is last aggressor if have else , find new target
 	*/
 	private IEnumerator UpdateAIEn() {
-		WaitForSeconds wait = new WaitForSeconds(2f);
+		WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 		while(true) {			
 			if (path.Count == 0 && !isPathRequested) {
 				soldierBase.CheckAggressor(aggressor);

@@ -333,7 +333,7 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	* After move next work is last aggressor if have else , find new target
 	*/
 	private IEnumerator UpdateAIEn() {
-		WaitForSeconds wait = new WaitForSeconds(2f);
+		WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 		while(true) {			
 			if (path.Count == 0 && !isPathRequested) {
 				sonicTankBase.CheckAggressor(aggressor);

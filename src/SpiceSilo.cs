@@ -146,7 +146,7 @@ public class SpiceSilo : MonoBehaviour, IBuilding, IActionObject
     {
         // Cells and the destroyed event are handled in Damage. Only the GameObject removal waits
         // one second.
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
         Destroy(gameObject);
     }
 

@@ -105,7 +105,7 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 
 	private System.Collections.IEnumerator DestroyAfter(){
 
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(World.DESTROY_AFTER);
 		Destroy(gameObject);
 	}
 

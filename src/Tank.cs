@@ -327,7 +327,7 @@ public class Tank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit {
 	* and wait again this little time 
 	*/
 	private IEnumerator UpdateAIEn() {
-		WaitForSeconds wait = new WaitForSeconds(2f);
+		WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 		while(true) {
 			if (path.Count == 0 && !isPathRequested) {
 				tankBase.CheckAggressor(aggressor);

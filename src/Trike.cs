@@ -375,7 +375,7 @@ public class Trike : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
     /// </summary>
     private IEnumerator UpdateAIEn()
     {
-        WaitForSeconds wait = new WaitForSeconds(2f);
+        WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
 
         while (true)
         {

@@ -138,7 +138,7 @@ public class Turret : MonoBehaviour, IActionObject, IBuilding , IFireable, IMove
     #region IIAction Object Fireable Implementation
      private IEnumerator DestroyAfter(){
 
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(World.DESTROY_AFTER);
 		Destroy(gameObject);
 	}
 
@@ -308,7 +308,7 @@ public class Turret : MonoBehaviour, IActionObject, IBuilding , IFireable, IMove
     }
 
     private IEnumerator UpdateAIEn(){
-        WaitForSeconds wait = new WaitForSeconds(2);
+        WaitForSeconds wait = new WaitForSeconds(AIBehaviorAbstract.UPDATE_AI_TIME);
         while(true)
         {
             // The AI is only consulted while the turret is idle, so it never retargets in the

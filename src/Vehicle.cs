@@ -102,7 +102,7 @@ public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 
 	private IEnumerator DestroyAfter(){
 
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(World.DESTROY_AFTER);
 		Destroy(gameObject);
 	}
 

@@ -94,7 +94,7 @@ public class Wall : MonoBehaviour, IActionObject, IBuilding
 	
 	private IEnumerator DestroyAfter(){
 		
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(World.DESTROY_AFTER);
 		Destroy(gameObject);
 	}
 	

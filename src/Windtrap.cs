@@ -97,7 +97,7 @@ public class Windtrap : MonoBehaviour, IActionObject, IBuilding
     
     private IEnumerator DestroyAfter(){
 
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(World.DESTROY_AFTER);
 
         Destroy(gameObject);
     }
