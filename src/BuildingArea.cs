@@ -152,8 +152,8 @@ public class BuildingArea : MonoBehaviour
             // Concrete is placed at z -4 and other buildings at z -6, so buildings draw in front
             // of concrete.
             Vector3 buildedBuildingPosition = isConcrete ?
-                new Vector3(tr_trans.position.x, tr_trans.position.y, -4f) :
-                new Vector3(tr_trans.position.x, tr_trans.position.y, -6f);
+                new Vector3(tr_trans.position.x, tr_trans.position.y, SpriteDepths.CONCRETE) :
+                new Vector3(tr_trans.position.x, tr_trans.position.y, SpriteDepths.BUILDINGS);
 
             buildedBuildingPosition = BuildingRegistrator.GetRoundedPosition(buildedBuildingPosition, size);
 

@@ -66,7 +66,7 @@ public static class BuildingRegistrator
                     if (!building.GetTag().Contains("Concrete1x1") && !building.GetTag().Contains("Concrete2x2"))
                     {
                         // damage unit as maximum as possible
-                        oldActionObject.Damage(9999999, null);
+                        oldActionObject.Damage(Buildings.DAMAGE, null);
                     }
                 }
             }
@@ -77,7 +77,7 @@ public static class BuildingRegistrator
                 int oldID = World.world.GetConcreteIDOnMap((int)locations[i].y, (int)locations[i].x);
                 IActionObject oldActionObject = World.world.GetActionObject(oldID);
                 /// element is still in world.actionObjects and in concretes array
-                oldActionObject.Damage(9999999, null); // damage concrete as maximum as possible
+                oldActionObject.Damage(Buildings.DAMAGE, null); // damage concrete as maximum as possible
             }
             // This runs for every cell, so the map always ends up pointing at the new building
             // even where nothing was removed.

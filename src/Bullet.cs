@@ -98,7 +98,7 @@ public class Bullet : MonoBehaviour
     {
         // Z is fixed at -8 for the flight. MoveTowards keeps this depth because the destination
         // takes its z from the current position.
-        tr_trans.position = new Vector3(tr_start.position.x, tr_start.position.y, -8f);
+        tr_trans.position = new Vector3(tr_start.position.x, tr_start.position.y, SpriteDepths.BULLETS_AND_ROCKETS);
 
         // If the target equals the start point, the direction is the zero vector.
         this.flyDirection = (target - (Vector2) tr_trans.position).normalized;

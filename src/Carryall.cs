@@ -139,7 +139,7 @@ public class Carryall :MonoBehaviour, IActionObject, IMoveable, IUnit {
         
         // These two damage values destroy the unit right away, with no explosion sound or
         // animation.
-        if(damage == 9999999) {
+        if(damage == Buildings.DAMAGE) {
             Messenger.Broadcast<IActionObject>("On IAction Object Destroyed", this);
             Destroy(this.gameObject);
             return;

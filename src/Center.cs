@@ -260,7 +260,7 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
 		}
 		// If the size is unknown, bArea stays null and Instantiate throws.
 		GameObject obj = Instantiate(bArea, 
-		                             new Vector3(position.x, position.y, -7), Quaternion.identity) as GameObject;
+		                             new Vector3(position.x, position.y, SpriteDepths.BUILDING_AREA), Quaternion.identity) as GameObject;
 		obj.GetComponent<BuildingArea>().willBeBuilding = building;
 		SoundController.instance.PlaySound(SoundsEnum.ConstructionComplite);
 		// save area to destroy it in case of a player do other stuff

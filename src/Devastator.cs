@@ -163,7 +163,7 @@ public class Devastator : MonoBehaviour, IActionObject, IFireable, IMoveable, IU
 		// animation.
 		health -= damage;
 		this.aggressor = aggressor;
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			Messenger.Broadcast("On IAction Object Destroyed", (IActionObject)this);
 			GameObject.Destroy(gameObject);
 			return;

@@ -658,7 +658,7 @@ public class Enemy : MonoBehaviour, IEnemy, ICredits
 
                 // Estimated repair cost is 45% of missing health: max 1000 and current 600 give
                 // 180. It is only compared with credits and is not deducted here.
-                int fixCredits = (int)((health100 - buildingsArray[i].GetHealth()) * 0.45f);
+                int fixCredits = (int)((health100 - buildingsArray[i].GetHealth()) * Buildings.FIXING_PERSENT);
 
                 if (buildingsArray[i].GetHealth() < health100 && !buildingsArray[i].GetBuilding().IsDoingTask() && credits > fixCredits)
                 {
@@ -680,7 +680,7 @@ public class Enemy : MonoBehaviour, IEnemy, ICredits
             {
                 DestroyedBuilding randomBuilding = destroyedBuildings[Random.Range(0, destroyedBuildings.Count)];
 
-                Vector3 position = new Vector3(randomBuilding.position.x, randomBuilding.position.y, -6f);
+                Vector3 position = new Vector3(randomBuilding.position.x, randomBuilding.position.y, SpriteDepths.BUILDINGS);
 
                 int price = ActionObjectInformation.GetPrice(randomBuilding.building);
 

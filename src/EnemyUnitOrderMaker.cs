@@ -116,7 +116,7 @@ public static class EnemyUnitOrderMaker
 			// so 5.65 seconds.
 			int priceToPay = price - (int)((float)price * (float)0.1);
 
-			result += (float)priceToPay * 0.05f;
+			result += (float)priceToPay * CreditsChanger.WAIT_TIME_NORMAL;
 		}
 
 		return result;
@@ -128,6 +128,6 @@ public static class EnemyUnitOrderMaker
 		
 		int priceToPay = price - (int)((float)price * (float)0.1);
 		
-		return (float)priceToPay * 0.05f;
+		return (float)priceToPay * CreditsChanger.WAIT_TIME_NORMAL;
 	}
 }

@@ -154,7 +154,7 @@ public class Harverster : MonoBehaviour, IActionObject, IMoveable, IUnit
 
 	public void Damage(int damage, IActionObject aggressor) {
 		health -= damage;
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			Messenger.Broadcast("On IAction Object Destroyed", (IActionObject)this);
 			GameObject.Destroy(gameObject);
 			return;

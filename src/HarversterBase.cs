@@ -68,7 +68,7 @@ public class HarversterBase : UnitAbstract {
         List<GroundItem> onlySpice = new List<GroundItem>();
 
         // Only 200 and 600 are known costs; any other cost is logged and still searched.
-        if (cost != 200 && cost != 600) {
+        if (cost != GroundItem.LOW_COST_SPICE && cost != GroundItem.HIGHT_COST_SPICE) {
             Debug.LogError("Unknown cost: " + cost);
         }
 
@@ -106,12 +106,12 @@ public class HarversterBase : UnitAbstract {
     
     // gets the nearest cheap spice point
     private Point GetNearestCheapSpice(Point searchFrom) {
-        return GetSpiceByCost(searchFrom, 200);
+        return GetSpiceByCost(searchFrom, GroundItem.LOW_COST_SPICE);
     }
 
     // gets the nearest expensive spice point
     private Point GetNearestExpensiveSpice(Point searchFrom) {
-        return GetSpiceByCost(searchFrom, 600);
+        return GetSpiceByCost(searchFrom, GroundItem.HIGHT_COST_SPICE);
     }
 
     // gets the first nearest spice no matter cost

@@ -165,7 +165,7 @@ public class Infantry : MonoBehaviour, IActionObject, IFireable, IMoveable, IUni
 
 		health -= damage;
 		this.aggressor = aggressor;
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			Messenger.Broadcast("On IAction Object Destroyed", (IActionObject)this);
 			GameObject.Destroy(gameObject);
 			return;

@@ -54,7 +54,7 @@ public class Information : MonoBehaviour {
         // Harvester load out of a fixed 700. For example, 175 spice gives a quarter-width bar.
         if (unitType == "Harverster")
         {
-            int maxSpice = 700;
+            int maxSpice = Harverster.maxSpice;
             int curSpice = (target as Harverster).spice;
 
             float progressPercents = (float)curSpice / (float)maxSpice * 100f;

@@ -187,7 +187,7 @@ public class MCV : MonoBehaviour, IActionObject, IMoveable , IUnit {
 		
 		// This special damage value and Int32.MaxValue remove the unit at once, with no explosion
 		// sound or animation.
-		if(damage == 9999999) { 
+		if(damage == Buildings.DAMAGE) { 
 			
 			Messenger.Broadcast<IActionObject>("On IAction Object Destroyed", this);
 			

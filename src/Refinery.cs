@@ -307,7 +307,7 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
         // The unloaded harvester stays inside until a cell around is free.
         while ((freePos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size)) == Vector2.zero)
             yield return new WaitForSeconds(1);
-        harvester.tr_trans.position = new Vector3(freePos.x, freePos.y, -5);
+        harvester.tr_trans.position = new Vector3(freePos.x, freePos.y, SpriteDepths.UNITS);
         harvester.HasUploaded();
         
         isBusy = false;

@@ -169,7 +169,7 @@ public class SiegeTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 		health -= damage;
 		this.aggressor = aggressor;
 		// Test, for unknow...
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			Messenger.Broadcast ("On IAction Object Destroyed", this as IActionObject);
 			Destroy (this.gameObject);
 			return;

@@ -186,7 +186,7 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 		this.aggressor = aggressor;
 		
 		//if damage from fog
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			// The sentinel checks compare the damage argument, not the remaining health. The unit
 			// is removed even if health stays positive, and no sound plays.
 			Messenger.Broadcast<IActionObject>("On IAction Object Destroyed", this);

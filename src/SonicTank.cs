@@ -167,7 +167,7 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 		this.aggressor = aggressor;
 		
 		//if damage from fog
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			Messenger.Broadcast<IActionObject>("On IAction Object Destroyed", this);
 			Destroy(gameObject);
 		} 		

@@ -166,7 +166,7 @@ public class Tank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit {
 		this.aggressor = aggressor;
 		
 		//if damage from fog
-		if (damage == 9999999) {
+		if (damage == Buildings.DAMAGE) {
 			Messenger.Broadcast<IActionObject>("On IAction Object Destroyed", this);
 			Destroy(gameObject);
 		} 		

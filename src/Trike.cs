@@ -187,8 +187,8 @@ public class Trike : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
         health -= damage;
         this.aggressor = aggressor;
 
-        // 9999999 and int.MaxValue both remove the trike at once with no explosion effects.
-        if (damage == 9999999)
+        // Buildings.DAMAGE and int.MaxValue both remove the trike at once with no explosion effects.
+        if (damage == Buildings.DAMAGE)
         {
             Messenger.Broadcast("On IAction Object Destroyed", (IActionObject)this);
             Destroy(gameObject);

@@ -74,7 +74,7 @@ public class Turret : MonoBehaviour, IActionObject, IBuilding , IFireable, IMove
         // global flag.
         if(AIBehaviorAbstract.IsEnabledAICoroutine)
             StartCoroutine("UpdateAIEn");
-        if(fraction == 0)
+        if(fraction == World.FractionsEnum.None)
              Debug.LogWarning("[Turret] Unknown fraction: " + fraction);
     }
 

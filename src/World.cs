@@ -271,7 +271,7 @@ public class World : MonoBehaviour
             if (isFogOn)
             {
                 // Fog sits at z = -11 so it draws in front of the ground and objects.
-                var pos = new Vector3(column, -row, -11);
+                var pos = new Vector3(column, -row, SpriteDepths.WAR_FOG);
                 Transform instance = (Instantiate(go_warFogSprite, pos, Quaternion.identity) as GameObject).transform;
                 instance.parent = tr_warFogParent;
                 warFogSprites.Add(new Point(row, column), instance.GetComponent<WarFogSprite>());
@@ -342,7 +342,7 @@ public class World : MonoBehaviour
 
             for (int i = 0; i < toDelete.Count; i++)
             {
-                toDelete[i].Damage(9999999, null);
+                toDelete[i].Damage(Buildings.DAMAGE, null);
                 Debug.Log(toDelete[i].GetTag() + " unit deleted from map");
             }
         }

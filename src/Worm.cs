@@ -160,7 +160,7 @@ public class Worm : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
     {
         health -= damage;
 
-        if (damage == 9999999)
+        if (damage == Buildings.DAMAGE)
         {
             Messenger.Broadcast("On IAction Object Destroyed", (IActionObject)this);
             Destroy(gameObject);
