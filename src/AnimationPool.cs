@@ -50,7 +50,7 @@ public class AnimationPool : MonoBehaviour
 
                 // The new instance is added to its list at once so that later ShowAnimation calls
                 // can reuse it.
-                go = Instantiate(go_explodeBuilding, position, Quaternion.identity) as GameObject;
+                go = Instantiate(go_explodeBuilding, position, Quaternion.identity);
                 animControl = go.GetComponent<AnimationController>();
                 buildingExplodes.Add(animControl);
 
@@ -58,7 +58,7 @@ public class AnimationPool : MonoBehaviour
 
             case Animations.ExplodeUnit:
 
-                go = Instantiate(go_explodeUnit, position, Quaternion.identity) as GameObject;
+                go = Instantiate(go_explodeUnit, position, Quaternion.identity);
                 animControl = go.GetComponent<AnimationController>();
                 unitExplodes.Add(animControl);
 
@@ -66,7 +66,7 @@ public class AnimationPool : MonoBehaviour
 
             case Animations.Smoke:
 
-                go = Instantiate(go_smoke, position, Quaternion.identity) as GameObject;
+                go = Instantiate(go_smoke, position, Quaternion.identity);
                 animControl = go.GetComponent<AnimationController>();
                 smokes.Add(animControl);
 

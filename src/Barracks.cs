@@ -275,7 +275,7 @@ public class Barracks : MonoBehaviour, IBuilding, IActionObject
             StartCoroutine(PlaceItemLater(item));
             return;
         }
-        GameObject unitObject = Instantiate(itemPrefab, new Vector3(freeLocation.x, freeLocation.y, -7f), Quaternion.identity) as GameObject;
+        GameObject unitObject = Instantiate(itemPrefab, new Vector3(freeLocation.x, freeLocation.y, -7f), Quaternion.identity);
         unitObject.transform.parent  = World.world.tr_unitParent;
 
         IActionObject unit = unitObject.GetComponent<IActionObject>();

@@ -16,7 +16,7 @@ public class BaseBuildings
         int maxHealth = ActionObjectInformation.GetHealth(TagParser.GetObjectName(building.GetTag()));
 
         // No credits are spent when health is already full.
-        if ((int)building.GetHealth() >= maxHealth)
+        if (building.GetHealth() >= maxHealth)
         {
             return;
         }

@@ -260,7 +260,7 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
 		}
 		// If the size is unknown, bArea stays null and Instantiate throws.
 		GameObject obj = Instantiate(bArea, 
-		                             new Vector3(position.x, position.y, SpriteDepths.BUILDING_AREA), Quaternion.identity) as GameObject;
+		                             new Vector3(position.x, position.y, SpriteDepths.BUILDING_AREA), Quaternion.identity);
 		obj.GetComponent<BuildingArea>().willBeBuilding = building;
 		SoundController.instance.PlaySound(SoundsEnum.ConstructionComplite);
 		// save area to destroy it in case of a player do other stuff
@@ -275,7 +275,7 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
     /// <param name="position">Position of the building.</param>
 	public void CreateBuilding(string building, Vector3 position){
 		GameObject go = World.world.GetGameObject(building);
-		GameObject comObj = Instantiate(go, position, Quaternion.identity) as GameObject;
+		GameObject comObj = Instantiate(go, position, Quaternion.identity);
         comObj.GetComponent<IActionObject>().SetData(fraction, fractionIndex, 
                                                      World.world.GetFriends(TagParser.GetFractionAndNumber(GetTag())));
         comObj.transform.parent = World.world.tr_buildingParent;

@@ -114,9 +114,9 @@ public static class EnemyUnitOrderMaker
 
 			// A 10% discount truncated to int, then 0.05 seconds per credit: price 125 gives 113,
 			// so 5.65 seconds.
-			int priceToPay = price - (int)((float)price * (float)0.1);
+			int priceToPay = price - (int)(price * 0.1f);
 
-			result += (float)priceToPay * CreditsChanger.WAIT_TIME_NORMAL;
+			result += priceToPay * CreditsChanger.WAIT_TIME_NORMAL;
 		}
 
 		return result;
@@ -126,8 +126,8 @@ public static class EnemyUnitOrderMaker
 	{
 		int price = ActionObjectInformation.GetPrice (unit);
 		
-		int priceToPay = price - (int)((float)price * (float)0.1);
+		int priceToPay = price - (int)(price * 0.1f);
 		
-		return (float)priceToPay * CreditsChanger.WAIT_TIME_NORMAL;
+		return priceToPay * CreditsChanger.WAIT_TIME_NORMAL;
 	}
 }

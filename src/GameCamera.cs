@@ -74,7 +74,7 @@ public class GameCamera : MonoBehaviour
         isHintRequested = true;
         // The hint is placed two units above the camera at z -15, then parented to the camera so
         // it follows panning.
-        GameObject tmp_hint = Instantiate(go_3TouchesHint, new Vector3(tr_trans.position.x, tr_trans.position.y + 2, -15), Quaternion.identity) as GameObject;
+        GameObject tmp_hint = Instantiate(go_3TouchesHint, new Vector3(tr_trans.position.x, tr_trans.position.y + 2, -15), Quaternion.identity);
         tmp_hint.transform.parent = tr_trans;
         tmp_hint.GetComponent<ThreeTouchesHint>().ShowAndHide();
     }

@@ -300,7 +300,7 @@ public class MainStore : MonoBehaviour {
 				// is clamped to the clamp transforms.
 				coursorPosition = Mathf.Clamp(coursorPosition - STORE_WIDTH, 0, STORE_WIDTH * STORE_HEIGHT);
 
-				Vector3 newPosition = tr_cursor.position + Vector3.up * (float)0.76;
+				Vector3 newPosition = tr_cursor.position + Vector3.up * 0.76f;
 				newPosition.x = Mathf.Clamp(newPosition.x, tr_cursorUpLeftClamp.position.x, tr_cursorDownRightClamp.position.x);
 				newPosition.y = Mathf.Clamp(newPosition.y, tr_cursorDownRightClamp.position.y, tr_cursorUpLeftClamp.position.y);
 				tr_cursor.position = newPosition;
@@ -312,7 +312,7 @@ public class MainStore : MonoBehaviour {
 
 				coursorPosition = Mathf.Clamp(coursorPosition + STORE_WIDTH, 0, STORE_WIDTH * STORE_HEIGHT);
 
-				Vector3 newPosition = tr_cursor.position + Vector3.down * (float)0.76;
+				Vector3 newPosition = tr_cursor.position + Vector3.down * 0.76f;
 				newPosition.x = Mathf.Clamp(newPosition.x, tr_cursorUpLeftClamp.position.x, tr_cursorDownRightClamp.position.x);
 				newPosition.y = Mathf.Clamp(newPosition.y, tr_cursorDownRightClamp.position.y, tr_cursorUpLeftClamp.position.y);
 				tr_cursor.position = newPosition;

@@ -185,8 +185,7 @@ public class Mentat : MonoBehaviour {
                     {
                         curStr += strWords[i] + " ";
 
-                        Bounds estimatedMeshBoundsForString = tm_text.GetEstimatedMeshBoundsForString(curStr);
-                        float text_length = estimatedMeshBoundsForString.size.magnitude;
+                        float text_length = tm_text.GetEstimatedMeshBoundsForString(curStr).size.magnitude;
 
                         if (text_length > cam_camera.ScreenExtents.width)
                         {

@@ -167,7 +167,7 @@ public class Palace : MonoBehaviour, IBuilding, IActionObject
         // finished unit waits a second for one.
         var pos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
         if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); StartCoroutine(PlaceItemLater(item)); return; }
-        var obj = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity) as GameObject;
+        var obj = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity);
         obj.transform.parent = World.world.tr_unitParent;
         var action_object = obj.GetComponent<IActionObject>();
 

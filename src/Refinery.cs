@@ -80,7 +80,7 @@ public class Refinery : MonoBehaviour, IBuilding, IActionObject
         while ((freeLocation = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size)) == Vector2.zero)
             yield return new WaitForSeconds(1);
 
-        GameObject go = (GameObject)Instantiate(goHarverster, new Vector3(freeLocation.x, freeLocation.y, -7), Quaternion.identity);
+        GameObject go = Instantiate(goHarverster, new Vector3(freeLocation.x, freeLocation.y, -7), Quaternion.identity);
         go.transform.parent = World.world.tr_unitParent;
         IActionObject ao = go.GetComponent<IActionObject>();
         ao.SetData(fraction, fractionIndex, World.world.GetFriends(TagParser.GetFractionAndNumber(GetTag())));

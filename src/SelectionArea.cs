@@ -27,7 +27,7 @@ public class SelectionArea : MonoBehaviour {
 	
 	public void MoveTo(Vector2 position)
 	{
-		tr_trans.position = new Vector3((float)position.x, (float)position.y, tr_trans.position.z);
+		tr_trans.position = new Vector3(position.x, position.y, tr_trans.position.z);
 	}
 	
 	public void UpdateScale(Vector2 leftUp, Vector2 rightDown)

@@ -197,7 +197,7 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 		}
 
 		// A z of -7 draws the unit in front of the map layer.
-		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity) as GameObject;
+		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity);
 		newUnit.transform.parent = World.world.tr_unitParent;
 		
 		IActionObject actionObj = newUnit.GetComponent<IActionObject>();

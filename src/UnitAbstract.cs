@@ -199,9 +199,8 @@ public abstract class UnitAbstract {
         // The player's own units drop their aggressor on a plain move, so an order to move is not
         // overridden by chasing.
         if(World.world.IsTagContainsPlayerName(actionUnit.GetTag()) && !isGoToAggressor) {
-            IActionObject aggr = null;
             outAggressor = null;
-            aggressor = aggr;
+            aggressor = null;
         }
         
         outTarget = finalTarget;

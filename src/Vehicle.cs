@@ -204,7 +204,7 @@ public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 		}
 
 		// A z of -7 keeps units drawn in front of the map.
-		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity) as GameObject;
+		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity);
 		newUnit.transform.parent = World.world.tr_unitParent;
 		
 		IActionObject actionObj = newUnit.GetComponent<IActionObject>();

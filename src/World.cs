@@ -272,7 +272,7 @@ public class World : MonoBehaviour
             {
                 // Fog sits at z = -11 so it draws in front of the ground and objects.
                 var pos = new Vector3(column, -row, SpriteDepths.WAR_FOG);
-                Transform instance = (Instantiate(go_warFogSprite, pos, Quaternion.identity) as GameObject).transform;
+                Transform instance = Instantiate(go_warFogSprite, pos, Quaternion.identity).transform;
                 instance.parent = tr_warFogParent;
                 warFogSprites.Add(new Point(row, column), instance.GetComponent<WarFogSprite>());
             }
@@ -833,8 +833,7 @@ public class World : MonoBehaviour
             {
                 if (IsTagContainsPlayerName(selectedUnits[0].GetTag()))
                 {
-                    SoundsEnum sound = SoundsEnum.YesSir;
-                    SoundController.instance.PlaySound(sound);
+                    SoundController.instance.PlaySound(SoundsEnum.YesSir);
                 }
             }
         }

@@ -45,7 +45,7 @@ public class World_DEPRECATED : MonoBehaviour {
 
 
 		for(int i=0; i<map.Length; i++) {
-			GameObject go = Instantiate(go_groundItem, new Vector3(x++, y, 0), Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(go_groundItem, new Vector3(x++, y, 0), Quaternion.identity);
 			go.transform.parent = tr_groundParent;
 
 			// The row wraps once x reaches Width/2. With Width 4, x goes -2, -1, 0, 1 and then

@@ -36,7 +36,7 @@ public class WormBase :UnitAbstract {
 
             Point unitPos = unitsForWorm[i].GetPosition();
             // Chebyshev distance, the same measure used for the firing range.
-            int dist =  (int) Mathf.Max(Mathf.Abs(unitPos.row - wormPos.row), Mathf.Abs(unitPos.column - wormPos.column));
+            int dist =  Mathf.Max(Mathf.Abs(unitPos.row - wormPos.row), Mathf.Abs(unitPos.column - wormPos.column));
             distIndexes.Add(new BaseAI.DistIndex(dist, i));
         }
 
@@ -45,7 +45,7 @@ public class WormBase :UnitAbstract {
     }
     
     public Vector2 SimpleRandomDirection() {
-        return World.Directions2D.Array[(int) Random.Range(0, World.Directions2D.Array.Length)];
+        return World.Directions2D.Array[Random.Range(0, World.Directions2D.Array.Length)];
     }
 
     /// <summary>
