@@ -28,13 +28,13 @@ public abstract class AIBehaviorAbstract {
 	/// Chebyshev distance, where a diagonal step counts as one: (0,0) to (3,5) is 5.
 	/// </summary>
 	public int DistationToTarget (Point from, Point to) {
-		int ii = to.column;
-		int jj = to.row;
+		int toColumn = to.column;
+		int toRow = to.row;
 
-		int ik = from.column;
-		int jk = from.row;
+		int fromColumn = from.column;
+		int fromRow = from.row;
 
-		return Mathf.Max (Mathf.Abs (ik - ii), Mathf.Abs (jk - jj));
+		return Mathf.Max (Mathf.Abs (fromColumn - toColumn), Mathf.Abs (fromRow - toRow));
 	}
     /// <summary>
     /// Returns -1 when the target is null or no longer in the world, so callers must read -1 as no
@@ -46,13 +46,13 @@ public abstract class AIBehaviorAbstract {
         {
             return -1;
         }
-        int ii = target.GetPosition().column;
-        int jj = target.GetPosition().row;
+        int targetColumn = target.GetPosition().column;
+        int targetRow = target.GetPosition().row;
 
-        int ik = actionObject.GetPosition().column;
-        int jk = actionObject.GetPosition().row;
+        int ownColumn = actionObject.GetPosition().column;
+        int ownRow = actionObject.GetPosition().row;
 
-        return Mathf.Max(Mathf.Abs(ik - ii), Mathf.Abs(jk - jj));
+        return Mathf.Max(Mathf.Abs(ownColumn - targetColumn), Mathf.Abs(ownRow - targetRow));
     }
     /// <summary>
     /// True only for an existing target within fireDistation cells; the -1 check keeps a missing

@@ -236,8 +236,8 @@ public class Barracks : MonoBehaviour, IBuilding, IActionObject
         orderedItem = unit;
         // For "Upgrade X" the price is half the price of X. For example, if X costs 100, the
         // upgrade costs 50. The name must have a second word separated by a space.
-        int price = unit.Contains("Upgrade") ? ActionObjectInformation.GetPrice(unit.Split(' ')[1]) / 2 : ActionObjectInformation.GetPrice(unit);
-        creditsChanger.Down(price);
+        int cost = unit.Contains("Upgrade") ? ActionObjectInformation.GetPrice(unit.Split(' ')[1]) / 2 : ActionObjectInformation.GetPrice(unit);
+        creditsChanger.Down(cost);
     }
 
     public void OnCreditsCountingOver()

@@ -237,18 +237,18 @@ public class BaseAImono : MonoBehaviour {
 		target = (moveable as IActionObject).GetTarget ();
 		if (World.world.IsActionObjectExists (target)) {// IF IS ACTION OBJECT
 			
-			Vector2 conturs	 = BuildingRegistrator.GetNearestAttackPosition ((moveable as IActionObject).GetPosition (), 
+			Vector2 attackPosition	 = BuildingRegistrator.GetNearestAttackPosition ((moveable as IActionObject).GetPosition (), 
                         target);
 
-			// conturs is in world space, so row = -y and column = x.
-			int id 			= World.world.GetObjectIDOnMap ((int)(-conturs.y), (int)conturs.x);
+			// attackPosition is in world space, so row = -y and column = x.
+			int id 			= World.world.GetObjectIDOnMap ((int)(-attackPosition.y), (int)attackPosition.x);
 			IActionObject actionObject = World.world.GetActionObject (id);
 			if (moveable is IFireable) {
 				(moveable as IFireable).SetAggressor (actionObject);
 			}
 
 			this.start = start;
-			this.end = conturs;
+			this.end = attackPosition;
 			StopCoroutine	("AStarEn");
 			StartCoroutine 	("AStarEn");
 

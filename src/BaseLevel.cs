@@ -104,13 +104,13 @@ public abstract class BaseLevel
         // Windows line breaks are removed before splitting, so row ends add no tokens.
         var withoutNewLine = textAssetFromFile.text.Replace("\r\n", string.Empty);
         // Empty entries are dropped, so repeated spaces add no cells.
-        var current = withoutNewLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        var tokens = withoutNewLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
-        groundItems = new byte[current.Length];
-        for (int i = 0; i < current.Length; ++i)
+        groundItems = new byte[tokens.Length];
+        for (int i = 0; i < tokens.Length; ++i)
         {
             // Each token is read in base 16, so "1F" gives 31; a token outside 00 to FF throws.
-            groundItems[i] = Convert.ToByte(current[i], 16);
+            groundItems[i] = Convert.ToByte(tokens[i], 16);
         }
 
         // Rounds down: 4096 cells give 64 by 64, and 4100 cells also give 64, leaving the extra

@@ -68,8 +68,8 @@ public class BuildingArea : MonoBehaviour
         // be free rock.
         isConcrete = willBeBuilding.Contains(Buildings.CONCRETE1X1) || willBeBuilding.Contains(Buildings.CONCRETE2X2) ? true : false;
 
-        bool f = false;
-        bool notConcrete = false;
+        bool anyCellFree = false;
+        bool allCellsFree = false;
 
         for (int i = 0; i < spriteTransforms.Length; i++)
         {
@@ -88,7 +88,7 @@ public class BuildingArea : MonoBehaviour
                 else
                 {
                     sprites[i].spriteId = sprites[i].Collection.GetSpriteIdByName(greenArea);
-                    f = true;
+                    anyCellFree = true;
                 }
             }
 
@@ -97,26 +97,26 @@ public class BuildingArea : MonoBehaviour
             {
                 if (World.world.IsActionObjectAt(row, column) || !World.world.IsRockAt(row, column))
                 {
-                    notConcrete = false;
+                    allCellsFree = false;
                     // The first blocked cell ends the scan, and then every sprite is colored red.
                     break;
                 }
-                notConcrete = true;
+                allCellsFree = true;
             }
         }
 
-        //if concrete and floor true
+        //if concrete and anyCellFree true
         if (isConcrete)
         {
             // Concrete sprites were colored one by one in the loop, so the loop below is skipped
             // for concrete.
-            return f;
+            return anyCellFree;
         }
 
-        //if not concrete and notConcrete true
+        //if not concrete and allCellsFree true
         for (int i = 0; i < sprites.Length; i++)
         {
-            if (notConcrete)
+            if (allCellsFree)
             {
                 sprites[i].spriteId = sprites[i].Collection.GetSpriteIdByName(greenArea);
             }
@@ -126,7 +126,7 @@ public class BuildingArea : MonoBehaviour
             }
         }
 
-        return notConcrete;
+        return allCellsFree;
     }
 
     IEnumerator WaiteTime()

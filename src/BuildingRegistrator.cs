@@ -20,12 +20,12 @@ public static class BuildingRegistrator
         Vector2[] locations = GetLocationsOfSprites(buildingCenter, size);
         // Counts the footprint cells already covered by concrete; zero means the building gets
         // only half its health.
-        int concreteValidIndex = 0;
+        int concreteCellCount = 0;
         for (int i = 0; i < locations.Length; i++)
         {
             if (World.world.IsConcreteAt((int)locations[i].y, (int)locations[i].x))
             {
-                concreteValidIndex++;
+                concreteCellCount++;
             }
         }
 
@@ -35,9 +35,9 @@ public static class BuildingRegistrator
         int healthWithOutConcrete = maxHealth / 2;
         // Integer division runs before the multiply, so with a max health of 1000 on a 3x3 (500 /
         // 9 = 55), 8 concrete cells give 440 instead of 444.
-        int healthPerConcrete = (healthWithOutConcrete / ActionObjectInformation.GetConcretesInSize(size)) * concreteValidIndex;
+        int healthPerConcrete = (healthWithOutConcrete / ActionObjectInformation.GetConcretesInSize(size)) * concreteCellCount;
         // Because because of deviding building can loss some HP
-        if (concreteValidIndex == ActionObjectInformation.GetConcretesInSize(size))
+        if (concreteCellCount == ActionObjectInformation.GetConcretesInSize(size))
         {
             healthPerConcrete = healthWithOutConcrete;
         }

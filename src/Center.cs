@@ -32,13 +32,13 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
         availbleBuildings.Add("Concrete2x2");
         availbleItems = availbleBuildings;
         baseBuilding = new BaseBuildings();
-        Dictionary<string, string[]> assets = new Dictionary<string, string[]>();
-        assets.Add("Windtrap", new string[] { "Refinery", "Outpost" });
-        assets.Add("Refinery", new string[] { "SpiceSilo", "Vehicle", "Starport" });
-        assets.Add("Outpost", new string[] { "Barracks", "WallPoint", "Turret", "R-Turret" });
-        assets.Add("Vehicle", new string[] { "Repair", "Hi-Tech" });
-        assets.Add("Starport", new string[] { "Palace" });
-        buildingUnlocks = assets;
+        Dictionary<string, string[]> unlocks = new Dictionary<string, string[]>();
+        unlocks.Add("Windtrap", new string[] { "Refinery", "Outpost" });
+        unlocks.Add("Refinery", new string[] { "SpiceSilo", "Vehicle", "Starport" });
+        unlocks.Add("Outpost", new string[] { "Barracks", "WallPoint", "Turret", "R-Turret" });
+        unlocks.Add("Vehicle", new string[] { "Repair", "Hi-Tech" });
+        unlocks.Add("Starport", new string[] { "Palace" });
+        buildingUnlocks = unlocks;
     }
 
 	void Awake(){
@@ -259,12 +259,12 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
 			break;
 		}
 		// If the size is unknown, bArea stays null and Instantiate throws.
-		GameObject obj = Instantiate(bArea, 
+		GameObject area = Instantiate(bArea, 
 		                             new Vector3(position.x, position.y, SpriteDepths.BUILDING_AREA), Quaternion.identity);
-		obj.GetComponent<BuildingArea>().willBeBuilding = building;
+		area.GetComponent<BuildingArea>().willBeBuilding = building;
 		SoundController.instance.PlaySound(SoundsEnum.ConstructionComplite);
 		// save area to destroy it in case of a player do other stuff
-		buildingArea = obj;
+		buildingArea = area;
 	}
 
     /// <summary>
@@ -275,10 +275,10 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
     /// <param name="position">Position of the building.</param>
 	public void CreateBuilding(string building, Vector3 position){
 		GameObject go = World.world.GetGameObject(building);
-		GameObject comObj = Instantiate(go, position, Quaternion.identity);
-        comObj.GetComponent<IActionObject>().SetData(fraction, fractionIndex, 
+		GameObject newBuilding = Instantiate(go, position, Quaternion.identity);
+        newBuilding.GetComponent<IActionObject>().SetData(fraction, fractionIndex, 
                                                      World.world.GetFriends(TagParser.GetFractionAndNumber(GetTag())));
-        comObj.transform.parent = World.world.tr_buildingParent;
+        newBuilding.transform.parent = World.world.tr_buildingParent;
         
 		// The build is now placed, so savedCount is cleared and cancelling can no longer refund
 		// it.
@@ -293,7 +293,7 @@ public class Center : MonoBehaviour, IBuilding, IActionObject {
 				player.AddUnlockedBuilding(buildingArray[i]);
 			}
 		}
-		Messenger.Broadcast<IActionObject>("On IAction Object Created", comObj.GetComponent<IActionObject>());
+		Messenger.Broadcast<IActionObject>("On IAction Object Created", newBuilding.GetComponent<IActionObject>());
 	}
 
 	public void RemoveBuildingArea(){

@@ -44,8 +44,6 @@ public class Concrete2x2 : MonoBehaviour, IBuilding, IActionObject
         {
             if (World.world.IsActionObjectAt((int)-tr_sprites[i].position.y, (int)tr_sprites[i].position.x))
             {
-                int ID = World.world.GetObjectIDOnMap((int)-tr_sprites[i].position.y, (int)tr_sprites[i].position.x);
-
                 Destroy(go_sprites[i]);
             }
 

@@ -402,14 +402,14 @@ public class Enemy : MonoBehaviour, IEnemy, ICredits
                 // Throws if the same ID was already added, for example through AddBuilding.
                 buildings.Add(aObject.GetID(), aObject);
 
-                DestroyedBuilding bb = new DestroyedBuilding(TagParser.GetObjectName(aObject.GetTag()), aObject.GetPositionVector2());
+                DestroyedBuilding entry = new DestroyedBuilding(TagParser.GetObjectName(aObject.GetTag()), aObject.GetPositionVector2());
 
                 // Matching uses DestroyedBuilding equality on name and position; removing the
                 // entry stops CheckBuildings from rebuilding a structure that already exists.
-                if (destroyedBuildings.Contains(bb))
+                if (destroyedBuildings.Contains(entry))
                 {
                     Debug.Log("[Enemy] Destroyed Building removed from list");
-                    destroyedBuildings.Remove(bb);
+                    destroyedBuildings.Remove(entry);
                 }
             }
         }

@@ -84,8 +84,8 @@ public class HarversterBase : UnitAbstract {
             Point tested = onlySpice[i].GetPosition();
             // Distance is the larger of row and column gaps, so diagonal steps count as one; e.g.
             // (2,5) from (0,0) is 5.
-            int x = Mathf.Max(Mathf.Abs(tested.row - searchFrom.row), Mathf.Abs(tested.column - searchFrom.column));
-            list.Add(new BaseAI.DistIndex(x, i));
+            int dist = Mathf.Max(Mathf.Abs(tested.row - searchFrom.row), Mathf.Abs(tested.column - searchFrom.column));
+            list.Add(new BaseAI.DistIndex(dist, i));
         }
 
         list.Sort((x, y) => x.dist.CompareTo(y.dist));
@@ -150,8 +150,8 @@ public class HarversterBase : UnitAbstract {
 
             // Distance is measured to each refinery's unload position, not its main position.
             Point tested = (refineries[i] as Refinery).unloadPosition;
-            int x = Mathf.Max(Mathf.Abs(tested.row - searchFrom.row), Mathf.Abs(tested.column -searchFrom.column));
-            list.Add(new BaseAI.DistIndex(x, i));
+            int dist = Mathf.Max(Mathf.Abs(tested.row - searchFrom.row), Mathf.Abs(tested.column -searchFrom.column));
+            list.Add(new BaseAI.DistIndex(dist, i));
         }
         list.Sort((x, y) => x.dist.CompareTo(y.dist));
 

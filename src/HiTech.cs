@@ -191,9 +191,9 @@ public class HiTech : MonoBehaviour, IBuilding, IActionObject
         var pos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
         if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); StartCoroutine(PlaceItemLater(item)); return; }
         // z is -7 so the spawned unit draws in front of the map layers.
-        var obj = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity);
-        obj.transform.parent = World.world.tr_unitParent;
-        var action_object = obj.GetComponent<IActionObject>();
+        var unitObject = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity);
+        unitObject.transform.parent = World.world.tr_unitParent;
+        var action_object = unitObject.GetComponent<IActionObject>();
 
         // The unit takes this building's faction, index and allies before the created broadcast,
         // so listeners already see its owner.

@@ -397,8 +397,8 @@ public class Launcher : MonoBehaviour, IActionObject, IFireable, IMoveable , IUn
 		
 		prevGo = toPosition;
 		
-		int ID = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
-		target = World.world.GetActionObject( ID );
+		int id = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
+		target = World.world.GetActionObject( id );
 		
 		// Only a player-owned repair bay is remembered; Update hands the unit over once its path
 		// is empty.

@@ -273,8 +273,8 @@ public class MCV : MonoBehaviour, IActionObject, IMoveable , IUnit {
 		
 		}
 		
-		int ID = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
-		target = World.world.GetActionObject( ID );
+		int id = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
+		target = World.world.GetActionObject( id );
 		
 		// Only a player-owned repair bay is remembered, and it is entered once the path is empty.
 		repair = null;

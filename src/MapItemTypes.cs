@@ -14,9 +14,9 @@ public class MapItemTypes
 	/// </summary>
 	private Dictionary<byte, GroundItemEnum> items;	// all possible ground types
 	private Dictionary<GroundItemEnum, bool> desertItems;// ground items which worm live
-	private Dictionary<GroundItemEnum, bool> throubles;
-	private Dictionary<GroundItemEnum, bool> throublesForWorm;
-	private Dictionary<GroundItemEnum, bool> throublesForSoldiers;
+	private Dictionary<GroundItemEnum, bool> passable;
+	private Dictionary<GroundItemEnum, bool> passableForWorm;
+	private Dictionary<GroundItemEnum, bool> passableForSoldiers;
 
 	public MapItemTypes()
 	{
@@ -218,45 +218,45 @@ public class MapItemTypes
 
 		// The three passability tables must list every GroundItemEnum value that callers may pass
 		// in. Their lookups index directly and throw on a missing key.
-		throubles = new Dictionary<GroundItemEnum, bool>();
-		throubles.Add(GroundItemEnum.None, true);
-		throubles.Add(GroundItemEnum.Rock, true);
-		throubles.Add(GroundItemEnum.Desert, true);
-		throubles.Add(GroundItemEnum.Dune, true);
-		throubles.Add(GroundItemEnum.HillUp, false);
-		throubles.Add(GroundItemEnum.HillDown, false);
-		throubles.Add(GroundItemEnum.HillTop, false);
-		throubles.Add(GroundItemEnum.Spice, true);
-		throubles.Add(GroundItemEnum.Building, false);
+		passable = new Dictionary<GroundItemEnum, bool>();
+		passable.Add(GroundItemEnum.None, true);
+		passable.Add(GroundItemEnum.Rock, true);
+		passable.Add(GroundItemEnum.Desert, true);
+		passable.Add(GroundItemEnum.Dune, true);
+		passable.Add(GroundItemEnum.HillUp, false);
+		passable.Add(GroundItemEnum.HillDown, false);
+		passable.Add(GroundItemEnum.HillTop, false);
+		passable.Add(GroundItemEnum.Spice, true);
+		passable.Add(GroundItemEnum.Building, false);
 		// Unit never comes from a tile byte. Callers pass it for an occupied cell. It blocks
 		// general units and soldiers but lets worms through.
-		throubles.Add(GroundItemEnum.Unit, false);
+		passable.Add(GroundItemEnum.Unit, false);
 
-		throublesForWorm = new Dictionary<GroundItemEnum, bool>();
-		throublesForWorm.Add(GroundItemEnum.None, true);
+		passableForWorm = new Dictionary<GroundItemEnum, bool>();
+		passableForWorm.Add(GroundItemEnum.None, true);
 		// Rock stops only worms. Ground units can cross it, which keeps worms confined to the sand
 		// kinds and Unit.
-		throublesForWorm.Add(GroundItemEnum.Rock, false);
-		throublesForWorm.Add(GroundItemEnum.Desert, true);
-		throublesForWorm.Add(GroundItemEnum.Dune, true);
-		throublesForWorm.Add(GroundItemEnum.HillUp, false);
-		throublesForWorm.Add(GroundItemEnum.HillDown, false);
-		throublesForWorm.Add(GroundItemEnum.HillTop, false);
-		throublesForWorm.Add(GroundItemEnum.Spice, true);
-		throublesForWorm.Add(GroundItemEnum.Building, false);
-		throublesForWorm.Add(GroundItemEnum.Unit, true);
+		passableForWorm.Add(GroundItemEnum.Rock, false);
+		passableForWorm.Add(GroundItemEnum.Desert, true);
+		passableForWorm.Add(GroundItemEnum.Dune, true);
+		passableForWorm.Add(GroundItemEnum.HillUp, false);
+		passableForWorm.Add(GroundItemEnum.HillDown, false);
+		passableForWorm.Add(GroundItemEnum.HillTop, false);
+		passableForWorm.Add(GroundItemEnum.Spice, true);
+		passableForWorm.Add(GroundItemEnum.Building, false);
+		passableForWorm.Add(GroundItemEnum.Unit, true);
 
-		throublesForSoldiers = new Dictionary<GroundItemEnum, bool>();
-		throublesForSoldiers.Add(GroundItemEnum.None, true);
-		throublesForSoldiers.Add(GroundItemEnum.Rock, true);
-		throublesForSoldiers.Add(GroundItemEnum.Desert, true);
-		throublesForSoldiers.Add(GroundItemEnum.Dune, true);
-		throublesForSoldiers.Add(GroundItemEnum.HillUp, true);
-		throublesForSoldiers.Add(GroundItemEnum.HillDown, true);
-		throublesForSoldiers.Add(GroundItemEnum.HillTop, true);
-		throublesForSoldiers.Add(GroundItemEnum.Spice, true);
-		throublesForSoldiers.Add(GroundItemEnum.Building, false);
-		throublesForSoldiers.Add(GroundItemEnum.Unit, false);
+		passableForSoldiers = new Dictionary<GroundItemEnum, bool>();
+		passableForSoldiers.Add(GroundItemEnum.None, true);
+		passableForSoldiers.Add(GroundItemEnum.Rock, true);
+		passableForSoldiers.Add(GroundItemEnum.Desert, true);
+		passableForSoldiers.Add(GroundItemEnum.Dune, true);
+		passableForSoldiers.Add(GroundItemEnum.HillUp, true);
+		passableForSoldiers.Add(GroundItemEnum.HillDown, true);
+		passableForSoldiers.Add(GroundItemEnum.HillTop, true);
+		passableForSoldiers.Add(GroundItemEnum.Spice, true);
+		passableForSoldiers.Add(GroundItemEnum.Building, false);
+		passableForSoldiers.Add(GroundItemEnum.Unit, false);
 	}
 
 	/// <summary>
@@ -282,16 +282,16 @@ public class MapItemTypes
 	/// </summary>
 	public bool IsPassable(GroundItemEnum key)
 	{
-		return throubles[key];
+		return passable[key];
 	}
 
 	public bool IsPassableForWorm(GroundItemEnum key)
 	{
-		return throublesForWorm[key];
+		return passableForWorm[key];
 	}
 
 	public bool IsPassableForSoldier(GroundItemEnum key)
 	{
-		return throublesForSoldiers[key];
+		return passableForSoldiers[key];
 	}
 }

@@ -266,9 +266,9 @@ public class MoverForSoldier : MonoBehaviour
         if (path.Count > 0)
         {
             // Map rows grow downward, so a row is turned into a negative world y.
-            Vector3   pTrans     = new Vector3(path[0].column, -path[0].row, tr_trans.position.z);
-            Vector3   deriV3     = (pTrans - tr_trans.position).normalized;
-            deriV3               = World.Directions2D.MakeVector2OneOne(deriV3);
+            Vector3   nextPoint     = new Vector3(path[0].column, -path[0].row, tr_trans.position.z);
+            Vector3   rotateToPosition     = (nextPoint - tr_trans.position).normalized;
+            rotateToPosition               = World.Directions2D.MakeVector2OneOne(rotateToPosition);
 
             // IsBadPath can clear the path, so the rest of the frame must not index path[0].
             if (path.Count > 0 && IsBadPath()) return;
@@ -281,9 +281,9 @@ public class MoverForSoldier : MonoBehaviour
                 path.Clear();
                 if (this.target != null)
                 {
-                    Vector2 derivative   = (new Vector2(target.GetPosition().column, -target.GetPosition().row) - (Vector2)tr_trans.position).normalized;
-                    derivative           = World.Directions2D.MakeVector2OneOne(derivative);                    
-                    RotateSpriteAndPlay(derivative, false);
+                    Vector2 vectorToTarget   = (new Vector2(target.GetPosition().column, -target.GetPosition().row) - (Vector2)tr_trans.position).normalized;
+                    vectorToTarget           = World.Directions2D.MakeVector2OneOne(vectorToTarget);                    
+                    RotateSpriteAndPlay(vectorToTarget, false);
                     underControll.GetFireable().Fire(new Vector2(target.GetPosition().column, -target.GetPosition().row));
                 }
                 return;
@@ -297,15 +297,15 @@ public class MoverForSoldier : MonoBehaviour
                 World.world.SetObjectIDToMap(busyID, path[0].row, path[0].column, underControll);
             }
 
-            RotateSpriteAndPlay(deriV3);
-            if (tr_trans.position != pTrans) {
+            RotateSpriteAndPlay(rotateToPosition);
+            if (tr_trans.position != nextPoint) {
                     // 0.27 world units per second; one cell is one unit, so a cell takes about 3.7
                     // seconds.
-                    tr_trans.position = Vector3.MoveTowards(tr_trans.position, pTrans, Time.deltaTime * 0.27f);
+                    tr_trans.position = Vector3.MoveTowards(tr_trans.position, nextPoint, Time.deltaTime * 0.27f);
                     state = UnitState.Moving;
             }
 
-            if (tr_trans.position == pTrans) {
+            if (tr_trans.position == nextPoint) {
                 if (path.Count > 0) {
                     // The broadcast carries the cell being left, before lastPosition moves forward
                     // to the new cell.

@@ -96,10 +96,10 @@ public class MoverForTank : MonoBehaviour
         baseAImono.AStar(tr_trans.position, toPosition);
     }
 
-    private void RotateTransform(Vector3 rotateTo, Transform tr_trans, bool isFire = false)
+    private void RotateTransform(Vector3 rotateTo, Transform tr_rotate, bool isFire = false)
     {
         this.rotateTo       = rotateTo;
-        this.tr_rotate      = tr_trans;
+        this.tr_rotate      = tr_rotate;
         this.isFire         = isFire;
 
         // Only one rotation runs at a time; a new request cancels the one in progress, whichever
@@ -204,8 +204,8 @@ public class MoverForTank : MonoBehaviour
     {
         if (path.Count > 0)
         {
-            Vector3 pTrans = new Vector3(path[0].column, -path[0].row, tr_trans.position.z);
-            Vector3 deriV3 = (pTrans - tr_trans.position).normalized;
+            Vector3 nextPoint = new Vector3(path[0].column, -path[0].row, tr_trans.position.z);
+            Vector3 rotateToPosition = (nextPoint - tr_trans.position).normalized;
 
             if (path.Count > 0 && IsBadPath()) return;
 
@@ -216,10 +216,10 @@ public class MoverForTank : MonoBehaviour
                 FreeBusyPosition();
                 if (this.target != null)
                 {
-                    Vector2 derivative = (new Vector2(target.GetPosition().column, -target.GetPosition().row) - (Vector2)tr_trans.position).normalized;
-                    derivative = World.Directions2D.MakeVector2OneOne(derivative);
+                    Vector2 vectorToTarget = (new Vector2(target.GetPosition().column, -target.GetPosition().row) - (Vector2)tr_trans.position).normalized;
+                    vectorToTarget = World.Directions2D.MakeVector2OneOne(vectorToTarget);
                     StopCoroutine("RotateTransformEn");
-                    RotateTransform(derivative, tr_tower, true);
+                    RotateTransform(vectorToTarget, tr_tower, true);
                 }
                 return;
             }
@@ -233,27 +233,27 @@ public class MoverForTank : MonoBehaviour
             if (!isChasisRotationStarted)
             {
                 isChasisRotationStarted = true;
-                RotateTransform(deriV3, tr_chasis);
+                RotateTransform(rotateToPosition, tr_chasis);
             }
 
             if (isChasisRotated)
             {
                 // Moves 2 world units per second, one cell in half a second.
-                tr_trans.position = Vector3.MoveTowards(tr_trans.position, pTrans, Time.deltaTime * 2f); 
+                tr_trans.position = Vector3.MoveTowards(tr_trans.position, nextPoint, Time.deltaTime * 2f); 
                 state = UnitState.Moving;
 
                 if (!isTowerRotationStarted)
                 {               
                     isTowerRotationStarted = true;
-                    RotateTransform(deriV3, tr_tower);
+                    RotateTransform(rotateToPosition, tr_tower);
                 }
             }
             
 
-            if (tr_trans.position == pTrans) {
+            if (tr_trans.position == nextPoint) {
                 // "==" allows a few millionths short of the cell; GetPosition truncates, so the
                 // unit is put on the cell itself.
-                tr_trans.position = pTrans;
+                tr_trans.position = nextPoint;
                 if (path.Count > 0) {
                     Messenger.Broadcast<IActionObject, Point>("On Unit Moved IAction Object", underControll, lastPosition);
                     lastPosition = path[0];

@@ -167,9 +167,9 @@ public class Palace : MonoBehaviour, IBuilding, IActionObject
         // finished unit waits a second for one.
         var pos = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
         if (pos == Vector2.zero) { Debug.LogWarning("No free location for:" + GetTag()); StartCoroutine(PlaceItemLater(item)); return; }
-        var obj = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity);
-        obj.transform.parent = World.world.tr_unitParent;
-        var action_object = obj.GetComponent<IActionObject>();
+        var unitObject = Instantiate(item_go, new Vector3(pos.x, pos.y, -7f), Quaternion.identity);
+        unitObject.transform.parent = World.world.tr_unitParent;
+        var action_object = unitObject.GetComponent<IActionObject>();
 
         action_object.SetData(fraction, fractionIndex, World.world.GetFriends(TagParser.GetFractionAndNumber(GetTag())));
         Messenger.Broadcast<IActionObject>("On IAction Object Created", action_object);

@@ -146,14 +146,14 @@ public class Player : MonoBehaviour, ICredits {
 		{
 			if (aObject.GetTag().Contains(name))
 			{
-				bool isWall1 = aObject.GetTag().Contains("Concrete1x1");
-				bool isWall2 = aObject.GetTag().Contains("Concrete2x2");
+				bool isConcrete1x1 = aObject.GetTag().Contains("Concrete1x1");
+				bool isConcrete2x2 = aObject.GetTag().Contains("Concrete2x2");
 				
 				bool isWallPoint = aObject.GetTag().Contains("WallPoint");
 				
 				// Concrete and wall pieces do not count as buildings, so losing every one of them
 				// cannot end the game.
-				if (!isWall1 && !isWall2 && !isWallPoint) buildingCount--;
+				if (!isConcrete1x1 && !isConcrete2x2 && !isWallPoint) buildingCount--;
 				
 				int energy = ActionObjectInformation.GetEnergy(TagParser.GetObjectName(aObject.GetTag()));
 				// Only positive energy adds to total power, while currentPower takes the signed
@@ -179,11 +179,11 @@ public class Player : MonoBehaviour, ICredits {
 		{
 			if (aObject.GetTag().Contains(name))
 			{
-				bool isWall1 = aObject.GetTag().Contains("Concrete1x1");
-				bool isWall2 = aObject.GetTag().Contains("Concrete2x2");
+				bool isConcrete1x1 = aObject.GetTag().Contains("Concrete1x1");
+				bool isConcrete2x2 = aObject.GetTag().Contains("Concrete2x2");
 				bool isWallPoint = aObject.GetTag().Contains("WallPoint");
 				
-				if (!isWall1 && !isWall2 && !isWallPoint) buildingCount++;
+				if (!isConcrete1x1 && !isConcrete2x2 && !isWallPoint) buildingCount++;
 				
 				int energy = ActionObjectInformation.GetEnergy(TagParser.GetObjectName(aObject.GetTag()));
 				totallPower += (energy > 0 ? energy : 0);

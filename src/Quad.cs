@@ -398,8 +398,8 @@ public class Quad : MonoBehaviour, IActionObject, IFireable, IMoveable , IUnit {
 		
 		prevGo = toPosition;
 		
-		int ID = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
-		target = World.world.GetActionObject( ID );
+		int id = World.world.GetObjectIDOnMap( -(int)toPosition.y, (int)toPosition.x );
+		target = World.world.GetActionObject( id );
 		
 		repair = null;
 		if((target as Repair != null) && (World.world.IsTagContainsPlayerName(target.GetTag()))) {

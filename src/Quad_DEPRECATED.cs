@@ -254,10 +254,10 @@ public class Quad_DEPRECATED : MonoBehaviour, IActionObject, IMoveable, IUnit {
 			if (state == UnitState.Idle && IsStopAndFire ()) {
 				path.Clear ();
 				rotationStarted = false;
-				Vector2 rrr = new Vector2 (target.GetPosition().column, -target.GetPosition().row) - new Vector2 (tr_trans.position.x, tr_trans.position.y);
-				rrr = rrr.normalized;
-				rrr = Directions2D.MakeVector2OneOne(rrr);
-				StartCoroutine(RotateTo ((Vector3)rrr, true));
+				Vector2 heading = new Vector2 (target.GetPosition().column, -target.GetPosition().row) - new Vector2 (tr_trans.position.x, tr_trans.position.y);
+				heading = heading.normalized;
+				heading = Directions2D.MakeVector2OneOne(heading);
+				StartCoroutine(RotateTo ((Vector3)heading, true));
 				return;
 			}
 			if (!rotationStarted) {

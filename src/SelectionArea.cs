@@ -73,7 +73,7 @@ public class SelectionArea : MonoBehaviour {
 	
 		
 		// Search in grid
-		int maxTrooperCount = 0;
+		int trooperCount = 0;
 		List<IActionObject> objects = new List<IActionObject>();
 		
 		for (int y = (int)-(leftUpClamped.y); y <= (int)-(rightDownClamped.y); y++)
@@ -88,7 +88,7 @@ public class SelectionArea : MonoBehaviour {
 					{
 						// At most two infantry units are taken per drag; the counter goes on past
 						// 2, but no more are added.
-						if (++maxTrooperCount <= 2)
+						if (++trooperCount <= 2)
 						{
 							objects.Add(aObject);
 						}

@@ -318,11 +318,11 @@ public class SiegeTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	/** Повернуть юнита в сторону. isFire == last lay before fire. */
 	public void Rotate (Vector3 rotateTo, bool isFire) {
 		// Что бы клетки были через одну...
-		Vector2 rt = ((Vector2)rotateTo - (Vector2)tr_trans.position).normalized;
-		rt = Directions2D.MakeVector2OneOne (rt);
+		Vector2 heading = ((Vector2)rotateTo - (Vector2)tr_trans.position).normalized;
+		heading = Directions2D.MakeVector2OneOne (heading);
 		// Стреляем...
 		mover.SetTarget (aggressor);
-		mover.RotateTower (rt, isFire);
+		mover.RotateTower (heading, isFire);
 	}
 	public UnitState GetMoverState () {
 		return mover.GetState ();

@@ -369,11 +369,11 @@ public class Soldier : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 	public void Rotate(Vector3 rotateTo, bool isFire) {		
 		// MakeVector2OneOne snaps the direction to one of the grid directions before the sprite is
 		// turned.
-		Vector2 dd = (((Vector2)rotateTo) - (Vector2)tr_trans.position).normalized;
-		dd = World.Directions2D.MakeVector2OneOne(dd);
+		Vector2 heading = (((Vector2)rotateTo) - (Vector2)tr_trans.position).normalized;
+		heading = World.Directions2D.MakeVector2OneOne(heading);
 		
 		mover.SetTarget(aggressor);
-		mover.RotateSpriteAndPlay(dd, false);
+		mover.RotateSpriteAndPlay(heading, false);
 		if(isFire)
        		Fire(new Vector2(target.GetPosition().column, -target.GetPosition().row));
 	}

@@ -343,13 +343,13 @@ public class SonicTank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUn
 	}
 	
 	public void Rotate(Vector3 rotateTo, bool isFire) {		
-		Vector2 dd = (((Vector2)rotateTo) - (Vector2)tr_trans.position).normalized;
-		dd = World.Directions2D.MakeVector2OneOne(dd);
+		Vector2 heading = (((Vector2)rotateTo) - (Vector2)tr_trans.position).normalized;
+		heading = World.Directions2D.MakeVector2OneOne(heading);
 		
 		mover.SetTarget(aggressor);		
 		// The firing decision is delegated to the mover here, unlike Soldier, which calls Fire
 		// directly.
-		mover.RotateTo(dd, isFire);	
+		mover.RotateTo(heading, isFire);	
 	}
 
 	public UnitState GetMoverState() {

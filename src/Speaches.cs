@@ -162,14 +162,14 @@ public static class Speaches {
             /// </summary>
             public static readonly string tag = "Atreides Introduction";
             // Mission
-            public static readonly string text1 = "House Atreides has a long tradition of being fair and just administrators.";
-            public static readonly string text2 = "Our people are loyal, hard working, and peaceable.";
-            public static readonly string text3 = "Do you wish to join House Atreides?";
+            public static readonly string missionText1 = "House Atreides has a long tradition of being fair and just administrators.";
+            public static readonly string missionText2 = "Our people are loyal, hard working, and peaceable.";
+            public static readonly string missionText3 = "Do you wish to join House Atreides?";
             /// <summary>
             /// GetMissionText returns this array itself, not a copy, so a caller that writes into
             /// it changes the shown text for everyone afterwards.
             /// </summary>
-            public static readonly string[] Array = {text1, text2, text3};
+            public static readonly string[] missionTexts = {missionText1, missionText2, missionText3};
             // Advise
             public static readonly string adviseText1 = "It is free game with out any ads and purchases.";
             public static readonly string adviseText2 = "You can support our project if you want.";  
@@ -181,7 +181,7 @@ public static class Speaches {
             }
 
             public string[] GetMissionText() {
-                return Array;
+                return missionTexts;
             }
 
             public string[] GetCompletedText() {

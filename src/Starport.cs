@@ -187,7 +187,7 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 
 	private void PlaceItem(string item)
 	{
-		GameObject gameObject = World.world.GetGameObject(item);
+		GameObject prefab = World.world.GetGameObject(item);
 		Vector2 freePlace = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
 		// A zero vector means no free cell was found; the finished unit waits a second for one.
 		if(freePlace == Vector2.zero){
@@ -197,7 +197,7 @@ public class Starport : MonoBehaviour, IActionObject, IBuilding {
 		}
 
 		// A z of -7 draws the unit in front of the map layer.
-		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity);
+		GameObject newUnit = Instantiate(prefab, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity);
 		newUnit.transform.parent = World.world.tr_unitParent;
 		
 		IActionObject actionObj = newUnit.GetComponent<IActionObject>();

@@ -338,12 +338,12 @@ public class Tank : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit {
 	
 	//Rotate Chasis and Tower independed from each other
 	public void Rotate(Vector3 rotateTo, bool isFire) {		
-		Vector2 dd = (((Vector2)rotateTo) - (Vector2)tr_trans.position).normalized;
-		dd = World.Directions2D.MakeVector2OneOne(dd);
+		Vector2 heading = (((Vector2)rotateTo) - (Vector2)tr_trans.position).normalized;
+		heading = World.Directions2D.MakeVector2OneOne(heading);
 		
 		mover.SetTarget(aggressor);
 		// Only the turret turns toward the target, and the mover decides on firing.
-		mover.RotateTower(dd, isFire);
+		mover.RotateTower(heading, isFire);
 	}
 
 	public UnitState GetMoverState() {

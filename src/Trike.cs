@@ -390,12 +390,12 @@ public class Trike : MonoBehaviour, IActionObject, IFireable, IMoveable, IUnit
 
     public void Rotate(Vector3 rotateTo, bool isFire)
     {
-        var vector = (((Vector2)rotateTo - (Vector2)tr_trans.position)).normalized;
+        var heading = (((Vector2)rotateTo - (Vector2)tr_trans.position)).normalized;
 
-        vector = World.Directions2D.MakeVector2OneOne(vector);
+        heading = World.Directions2D.MakeVector2OneOne(heading);
 
         mover.SetTarget(aggressor);
-        mover.RotateTo(vector, isFire);
+        mover.RotateTo(heading, isFire);
     }
 
     public UnitState GetMoverState()

@@ -193,7 +193,7 @@ public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 
 	private void PlaceItem(string item)
 	{
-		GameObject gameObject = World.world.GetGameObject(item);
+		GameObject prefab = World.world.GetGameObject(item);
 		Vector2 freePlace = BuildingRegistrator.GetRandomFreeLocation(tr_trans.position, size);
 		// If no free cell is found, the result is zero, and the finished unit waits a second for
 		// one.
@@ -204,7 +204,7 @@ public class Vehicle : MonoBehaviour, IActionObject, IBuilding
 		}
 
 		// A z of -7 keeps units drawn in front of the map.
-		GameObject newUnit = Instantiate(gameObject, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity);
+		GameObject newUnit = Instantiate(prefab, new Vector3(freePlace.x, freePlace.y, -7f),Quaternion.identity);
 		newUnit.transform.parent = World.world.tr_unitParent;
 		
 		IActionObject actionObj = newUnit.GetComponent<IActionObject>();

@@ -628,9 +628,9 @@ public class World : MonoBehaviour
                     isConcrete = true;
             }
 
-            int a = Width * i + j;
+            int groundIndex = Width * i + j;
 
-            GroundItemEnum groundItem = mapItemTypes.GetGroundType(groundMap[a]);
+            GroundItemEnum groundItem = mapItemTypes.GetGroundType(groundMap[groundIndex]);
 
             // Removing a unit or building restores passability from the original terrain byte and
             // clears objectID. concreteID is kept, so concrete under a removed object stays
@@ -758,8 +758,6 @@ public class World : MonoBehaviour
 		var actionObjectID = GetObjectIDOnMap((int)-roundedPos.y, (int)roundedPos.x);
         var actionObject = GetActionObject(actionObjectID);
 
-        var building = actionObject != null ? actionObject.GetMoveable() : null;
-
         if (selectedObject != null && selectedObject.GetBuilding() != null && selectedObject == actionObject)
         {
             if(IsTagContainsPlayerName(selectedObject.GetTag()))
@@ -864,12 +862,12 @@ public class World : MonoBehaviour
 	/// </summary>
 	public void DamageObjectAt(Vector2 roundedPos, int damage, IActionObject aggressor)
     {
-        int index = GetObjectIDOnMap((int)-roundedPos.y, (int)roundedPos.x);
+        int objectID = GetObjectIDOnMap((int)-roundedPos.y, (int)roundedPos.x);
 
-        var mapItem = GetActionObject(index);
-        if (mapItem != null)
+        var actionObject = GetActionObject(objectID);
+        if (actionObject != null)
         {
-            mapItem.Damage(damage, aggressor);
+            actionObject.Damage(damage, aggressor);
         }
     }
 
@@ -988,8 +986,8 @@ public class World : MonoBehaviour
         // The middle mouse button logs the ids stored in the cell under the cursor.
         if (Input.GetMouseButtonDown(2) || (Input.GetKeyDown(KeyCode.F1) && isDebug))
         {
-            var vector3 = GameCamera.instance.cam_camera.ScreenCamera.ScreenToWorldPoint(Input.mousePosition);
-            Vector2 roundedPos = new Vector2 (Mathf.Round(vector3.x), Mathf.Round(vector3.y));
+            var worldPoint = GameCamera.instance.cam_camera.ScreenCamera.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 roundedPos = new Vector2 (Mathf.Round(worldPoint.x), Mathf.Round(worldPoint.y));
             var point = new Point(-(int)roundedPos.y, (int)roundedPos.x);
             point.row = Mathf.Clamp(point.row, 0, Height - 1);
             point.column = Mathf.Clamp(point.column, 0, Width - 1);
