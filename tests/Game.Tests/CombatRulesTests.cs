@@ -1,4 +1,4 @@
-// Rules the combat jobs rest on, checked in level 1 (World needs its map): bullet hits, paths over
+// Rules that combat rests on, checked in level 1 (World needs its map): bullet hits, paths over
 // hills and sand, the AI behaviours' ranges, free cells beside a factory, the worm's prey list and
 // the cells movers reserve.
 using System.Collections.Generic;

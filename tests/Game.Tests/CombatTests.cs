@@ -1,4 +1,4 @@
-// The unit and combat jobs played in the level scenes: training units at factories, fighting,
+// Units and combat played in the level scenes: training units at factories, fighting,
 // turrets and the repair facility, the worm. Buildings a test needs beyond the scene's come from a
 // Center's own CreateBuilding (what the player's Center does once a bought area is placed, and
 // what the enemy's Center does for its AI); enemy units come from the enemy factories through

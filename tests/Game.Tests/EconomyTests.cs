@@ -1,5 +1,5 @@
-// The economy jobs played in a level scene as a player does (store, building, fix and stop,
-// harvest, power shortage), then the rules they rest on that need the level's map.
+// The economy played in a level scene as a player does (store, building, fix and stop,
+// harvest, power shortage), then the rules it rests on that need the level's map.
 using System.Linq;
 using UnityEngine;
 using Xunit;
