@@ -9,7 +9,7 @@ public class EconomyTests
     /// <summary>The player's own object of that class (the enemy's base has the same classes).</summary>
     private static T Own<T>() where T : Component
     {
-        return Engine.Objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null && ((IActionObject)c).GetTag().Contains("Atreides 1"));
+        return Play.Side<T>("Atreides 1");
     }
 
     /// <summary>In the open Center store: buys the item, waits until its area shows, steps the area toward a point and double clicks it.</summary>

@@ -141,6 +141,6 @@ public class EnemyTests
 
     private static T Ordos<T>() where T : Component, IActionObject
     {
-        return Engine.Objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null && c.GetTag().Contains("Ordos"));
+        return Play.Side<T>("Ordos");
     }
 }

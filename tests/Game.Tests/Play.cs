@@ -54,6 +54,12 @@ public class Play : IDisposable
             .Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
     }
 
+    /// <summary>The first object of that class whose tag names the side ("Atreides 1", "Ordos").</summary>
+    public static T Side<T>(string side) where T : Component
+    {
+        return Engine.Objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null && ((IActionObject)c).GetTag().Contains(side));
+    }
+
     public void Dispose()
     {
         Debug.Logged -= OnLogged;
