@@ -266,7 +266,7 @@ public class MoverForSoldier : MonoBehaviour
         if (path.Count > 0)
         {
             // Map rows grow downward, so a row is turned into a negative world y.
-            Vector3   nextPoint     = new Vector3(path[0].column, -path[0].row, tr_trans.position.z);
+            Vector3   nextPoint            = new Vector3(path[0].column, -path[0].row, tr_trans.position.z);
             Vector3   rotateToPosition     = (nextPoint - tr_trans.position).normalized;
             rotateToPosition               = World.Directions2D.MakeVector2OneOne(rotateToPosition);
 
