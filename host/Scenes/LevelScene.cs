@@ -126,7 +126,7 @@ public static partial class Scenes
     {
         GameObject prefab = world.allGameObjects.First(p => p.name == name);
         bool building = Buildings.IsBuilding(name);
-        GameObject go = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, building ? -6 : -5), Quaternion.identity);
+        GameObject go = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, building ? SpriteDepths.BUILDINGS : SpriteDepths.UNITS), Quaternion.identity);
         go.transform.parent = building ? world.tr_buildingParent : world.tr_unitParent;
         Component component = (Component)go.GetComponent<IActionObject>();
         Set(component, "fraction", fraction);
